@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using SDD.Events;
 
 [Serializable]
 public class Car
@@ -66,7 +67,7 @@ public class Car
         {
             // Mobile builds report None and IAP as Coins; every other build returns the serialized
             // type unchanged.
-            if ((_purchaseType == TransactionType.None || _purchaseType == TransactionType.IAP) && ControlScript.Instance.Build == BuildVersion.Mobile)
+            if ((_purchaseType == TransactionType.None || _purchaseType == TransactionType.IAP) && ControlScript.Instance.Build == buildType.Mobile)
                 return TransactionType.Coins;
             else
                 return _purchaseType;

@@ -2,9 +2,7 @@ using UnityEngine;
 using MoreGamers;
 using System;
 using Random = UnityEngine.Random;
-using UnityEngine.Serialization;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
+using SDD.Events;
 
 /// <summary>
 /// Singleton controller that publishes its inspector settings through static fields in Start, so

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using SDD.Events;
 
 
 /// <summary>
@@ -213,7 +214,7 @@ public class CustomiseMenuControler : MonoBehaviour {
                 else {
                     // Google builds price Gold through Unibill store items, other builds use the
                     // in-game credit price of the Gold pattern.
-                    if (ControlScript.Instance.Build != Build.GOOGLE) {
+                    if (ControlScript.Instance.Build != buildType.GOOGLE) {
                         Paints[2].Setup(ControlScript.Instance.carData.GetPatternbyName("Gold").price +"cr", this);
                     }
                     else {
@@ -228,7 +229,7 @@ public class CustomiseMenuControler : MonoBehaviour {
                     Paints[1].Setup(this, temp.PaintType == PaintType.silver);
                 }
                 else {
-                    if (ControlScript.Instance.Build != Build.GOOGLE) {
+                    if (ControlScript.Instance.Build != buildType.GOOGLE) {
                         Paints[1].Setup(ControlScript.Instance.carData.GetPatternbyName("Silver").price + "cr", this);
                     }
                     else {

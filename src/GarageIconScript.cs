@@ -157,7 +157,7 @@ public class GarageIconScript : MonoBehaviour {
 					case TransactionType.IAP:
 						tempPrice = Unibiller.GetPurchasableItemById(priceInfo.GetBuyID(!ControlScript.Instance.premiumVersion)).localizedPriceString + "\n";
 						break;
-					case TransactionType.Multi:
+					case TransactionType.EitherCoinOrIAP:
 						tempPrice = priceInfo.GetPrice + " Coins \n" + Unibiller.GetPurchasableItemById(priceInfo.GetBuyID(!ControlScript.Instance.premiumVersion)).localizedPriceString + "\n";
 						break;
 					default:

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using MoreGamers;
 
 /// <summary>
 /// Persistent singleton that owns every menu panel and the current MenuState; screens switch only
@@ -800,7 +801,7 @@ public class MainUIControler : MonoBehaviour
         GameUI.SendUIMessage(Message, displaytime);
     }
 
-    public void PlayPlayerJoined(string playerName, bool joined, int time)
+    public void PlayPlayerJoined(string playerName, bool joined, int time = 3)
     {
         GameUI.PlayPlayerJoined(playerName, joined, time);
     }

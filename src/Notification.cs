@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using SDD.Events;
 
 public class Notification : MonoBehaviour
 {

@@ -1,6 +1,7 @@
 using System;
 using ExitGames.Client.Photon;
 using UnityEngine;
+using MoreGamers;
 
 public class RandomMatchmaker : Photon.MonoBehaviour
 {
@@ -948,6 +949,8 @@ public class RandomMatchmaker : Photon.MonoBehaviour
 			return(stuntMode);
 		case ModeType.KingOfHill:
 			return(kingOfTheHillMode);
+		case ModeType.RaceMode:
+			return(raceMode);
 		default:
 			Debug.Log ("mode error");
 			return(coinMode);
@@ -1042,6 +1045,7 @@ public class RandomMatchmaker : Photon.MonoBehaviour
 	[PunRPC]
 	public void RaceFinished(PhotonPlayer winner)
 	{
+		raceMode.OtherPlayerFinished(winner);
 	}
 	
 	public bool GameInProgress()

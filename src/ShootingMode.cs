@@ -80,13 +80,13 @@ public class ShootingMode : BaseMode
         _currentActiveWeapon.Equip();
 
         listener = RemoveProjectile;
-        Eventmanager.StartListening("removeMe", listener);
+        Eventmanager.StartListening("removeMe" + PhotonNetwork.player.ID, listener);
     }
 
     UnityEngine.Events.UnityAction listener;
 
     /// <summary>
-    /// Runs on the "removeMe" event and returns every inactive projectile to its pool. Active ones
+    /// Runs on the local player's "removeMe" event and returns every inactive projectile to its pool. Active ones
     /// are left alone.
     /// </summary>
     private void RemoveProjectile()
@@ -129,7 +129,7 @@ public class ShootingMode : BaseMode
     {
         // Stop listening before the base teardown so no late "removeMe" event reaches a finished
         // mode.
-        Eventmanager.StopListening("removeMe", listener);
+        Eventmanager.StopListening("removeMe" + PhotonNetwork.player.ID, listener);
         base.Finished(winsync);
 
 		SaveGameHandler.instance.SetScore(Best[1], ScoreExtensions.GetScore(PhotonNetwork.player), true);

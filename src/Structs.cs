@@ -327,3 +327,74 @@ public class SaveGame
 	}
 	
 }
+
+[Serializable]
+public struct Owned
+{
+	public string name;
+	public bool bought;
+}
+
+[Serializable]
+public struct scoreData
+{
+	public string key;
+	public int value;
+}
+
+[Serializable]
+public struct colour
+{
+	public float r, g, b;
+}
+
+[Serializable]
+public struct Achievements
+{
+	public string name;
+	public bool unlocked;
+	public int progress;
+}
+
+[Serializable]
+public struct ColourData
+{
+	public string name;
+	public Color colour;
+}
+
+[Serializable]
+public class PatternData
+{
+	public string name = "";
+	public Material pattern;
+	public int price;
+}
+
+[Serializable]
+public class RocketData
+{
+}
+
+[Serializable]
+public class RotationObject
+{
+	public Transform objectToRotate;
+	public float rotationSpeed;
+}
+
+// An achievement unlocked in play, as its popup shows it.
+[Serializable]
+public class Achievement
+{
+	public string name;
+}
+
+public interface IVehicleModeInfo
+{
+	void ModeSetup();
+	void ResetMode();
+	void BeginMode();
+	void UpdateMode();
+	void EndMode();
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using MoreGamers;
+
+/// <summary>
+/// Reports each finished round to analytics.
+/// </summary>
+public class AnalyticsTracker : MonoBehaviour
+{
+    public static AnalyticsTracker Instance;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    // The position is one more than the number of players with a higher score.
+    public void GameModeEnded()
+    {
+        AchievementTriggerManager round = AchievementTriggerManager.Instance;
+        int position = 1;
+        foreach (PhotonPlayer player in PhotonNetwork.playerList)
+            if (player.GetScore() > PhotonNetwork.player.GetScore())
+                position++;
+        Analytics.gua.sendEventHit("Game Mode Ended", round.CurrentMode.ToString(), round.CurrentMap + " - " + round.CurrentVehicle, position);
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+using System.Text.RegularExpressions;
+
+/// <summary>
+/// Player name filter.
+/// </summary>
+public static class BannedWords
+{
+    static string[] words = { "fuck", "shit", "cunt", "bitch", "bastard", "wanker", "dick", "piss", "twat", "slut" };
+
+    // Each listed word is replaced by as many stars, whatever its case.
+    public static string checkSwearing(string text)
+    {
+        foreach (string word in words)
+            text = Regex.Replace(text, word, new string('*', word.Length), RegexOptions.IgnoreCase);
+        return text;
+    }
+
+    public static string GetRandom()
+    {
+        return "Guest" + Random.Range(1000, 10000);
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// A wheel's grip settings, read by the WheelEnhance on its capsule.
+/// </summary>
+public class CarWheelColScript : MonoBehaviour {
+	public float grip = 1;
+	public float wideFric = 1;
+	public float camber;
+	public bool ebrake;
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// The tank's turret: each shot launches a shell from the muzzle.
+/// </summary>
+public class EvtenoTurret : MonoBehaviour {
+	public GameObject shell;
+	public Transform muzzle;
+	public float shotSpeed = 50;
+
+	public void Fire() {
+		GameObject shot = (GameObject)Instantiate(shell, muzzle.position, muzzle.rotation);
+		shot.rigidbody.velocity = muzzle.forward * shotSpeed;
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class OptionsMenu : MonoBehaviour
+{
+    public void Open()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public void Close()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//The vehicle preview on the landing screen
+public class UIVehicleMainScreen : UIVehicleicon
+{
+}

@@ -1,0 +1,39 @@
+// Stands in for UnityEngine.Input, KeyCode, GUI and Rect: keys come from Engine.PressKey, GUI text goes to Engine.GuiLabels.
+using System;
+
+namespace UnityEngine
+{
+    public static class Input
+    {
+        public static bool GetKeyDown(KeyCode key) => Engine.keys.Contains(key);
+        public static bool GetKeyDown(string name) => Enum.TryParse(name, true, out KeyCode key) && GetKeyDown(key);
+        // No axis or button is held on this machine.
+        public static float GetAxis(string axisName) => 0f;
+        public static bool GetButton(string buttonName) => false;
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Backslash = 92,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow
+    }
+
+    public static class GUI
+    {
+        public static void Label(Rect position, string text) => Engine.GuiLabels.Add(text);
+        public static void Box(Rect position, string text) => Engine.GuiLabels.Add(text);
+        // Positions are not kept, so a group changes nothing here.
+        public static void BeginGroup(Rect position) { }
+        public static void EndGroup() { }
+    }
+
+    public struct Rect
+    {
+        public float x, y, width, height;
+        public Rect(float x, float y, float width, float height)
+        {
+            this.x = x; this.y = y; this.width = width; this.height = height;
+        }
+    }
+}
