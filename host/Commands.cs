@@ -19,8 +19,8 @@ public class Player
         Prefabs.Register();
         Engine.SceneBuilder = Scenes.Build;
         Application.LoadLevel(0);
-        // The scene is built at the end of the first frame; its Start runs in the second.
-        Frames(2);
+        // Scene 0 is built at the end of this frame; its Start runs in the next.
+        Engine.Frame();
     }
 
     public void Frames(int n)

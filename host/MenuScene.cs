@@ -91,17 +91,17 @@ public static partial class Scenes
         Add<PhotonView>(managers).viewID = 1;
         Set(Add<Managers>(managers), "match", match);
         GameObject modes = Obj("ModeManagers", managers.transform);
-        match.coinMode = Mode<CoinMode>(modes, ModeType.StarMode, "Stars", 180, "Stars", "StarModeWins", "StarModeBest");
-        match.flagMode = Mode<FlagMode>(modes, ModeType.FlagMode, "Flag", 180, "Points", "FlagModeWins", "FlagModeBest");
-        match.infectionMode = Mode<InfectionMode>(modes, ModeType.InfectionMode, "Infection", 150, "Tags", "InfectionZombieWins", "InfectionSurvivorWins", "InfectionZombieTags");
-        match.enduranceRaceMode = Mode<EnduranceRaceMode>(modes, ModeType.EnduranceRaceMode, "Endurance Race", 240, "Checkpoints", "EnduranceWins", "EnduranceBest");
-        match.shootingMode = Mode<ShootingMode>(modes, ModeType.DeathmatchMode, "Deathmatch", 180, "Hits", "DeathmatchWins", "DeathmatchBest");
+        match.coinMode = Mode<CoinMode>(modes, ModeType.StarMode, "Stars", 180, "Stars", "Pick up the coins that drop every few seconds: gold 3, silver 2, bronze 1.", "StarModeWins", "StarModeBest");
+        match.flagMode = Mode<FlagMode>(modes, ModeType.FlagMode, "Flag", 180, "Points", "Grab the flag and keep it: every second you carry it scores.", "FlagModeWins", "FlagModeBest");
+        match.infectionMode = Mode<InfectionMode>(modes, ModeType.InfectionMode, "Infection", 150, "Tags", "One player starts as the zombie: tag everyone before time runs out, or survive.", "InfectionZombieWins", "InfectionSurvivorWins", "InfectionZombieTags");
+        match.enduranceRaceMode = Mode<EnduranceRaceMode>(modes, ModeType.EnduranceRaceMode, "Endurance Race", 240, "Checkpoints", "Drive through the checkpoints in order, lap after lap: each one scores.", "EnduranceWins", "EnduranceBest");
+        match.shootingMode = Mode<ShootingMode>(modes, ModeType.DeathmatchMode, "Deathmatch", 180, "Hits", "Shoot the other cars or leave mines behind you: every hit scores.", "DeathmatchWins", "DeathmatchBest");
         match.shootingMode.DeathMAtchMode = true;
-        match.raceBattleMode = Mode<RaceBattleMode>(modes, ModeType.RaceBattleMode, "Race Battle", 240, "Points", "RaceBattleWins", "RaceBattleBest");
-        match.stuntMode = Mode<StuntMode>(modes, ModeType.StuntMode, "Stunt", 180, "Points", "StuntWins", "StuntBest");
-        match.kingOfTheHillMode = Mode<KingOfTheHillMode>(modes, ModeType.KingOfHill, "King of the Hill", 180, "Seconds", "KingWins", "KingBest");
-        match.raceMode = Mode<RaceMode>(modes, ModeType.RaceMode, "Race", 240, "Seconds", "RaceWins", "RaceBest");
-        Mode<BaseMode>(modes, ModeType.FreeRoam, "Free Roam", 0, "Points", "FreeRoamWins", "FreeRoamBest");
+        match.raceBattleMode = Mode<RaceBattleMode>(modes, ModeType.RaceBattleMode, "Race Battle", 240, "Points", "Race through the checkpoints; each one hands you a shot or a mine.", "RaceBattleWins", "RaceBattleBest");
+        match.stuntMode = Mode<StuntMode>(modes, ModeType.StuntMode, "Stunt", 180, "Points", "Get air: the longer you fly the more it scores, if you land it.", "StuntWins", "StuntBest");
+        match.kingOfTheHillMode = Mode<KingOfTheHillMode>(modes, ModeType.KingOfHill, "King of the Hill", 180, "Seconds", "Hold the zone: every second inside scores, and the zone moves.", "KingWins", "KingBest");
+        match.raceMode = Mode<RaceMode>(modes, ModeType.RaceMode, "Race", 240, "Seconds", "First past the last checkpoint wins; the others have 20 seconds left.", "RaceWins", "RaceBest");
+        Mode<BaseMode>(modes, ModeType.FreeRoam, "Free Roam", 0, "Points", "Drive around until other players join.", "FreeRoamWins", "FreeRoamBest");
         match.gameMode = match.coinMode;
         match.mapList = Add<MapHolder>("MapHolder", managers.transform);
         match.PhotonControl = Hidden("PhotonControl", managers.transform);
@@ -118,15 +118,15 @@ public static partial class Scenes
         control.mainCam = cam.transform;
     }
 
-    static T Mode<T>(GameObject modes, ModeType type, string name, int timeLimit, string scoreType, params string[] best) where T : BaseMode
+    static T Mode<T>(GameObject modes, ModeType type, string name, int timeLimit, string scoreType, string tip, params string[] best) where T : BaseMode
     {
         T mode = Add<T>(modes);
         mode.ThisMode = type;
         mode.ModeName = name;
         mode.TimeLimit = timeLimit;
         mode.ScoreType = scoreType;
-        mode.ModeTip = "Tip: " + name;
-        mode.ModeDiscription = "Mode Description:\n" + name;
+        mode.ModeTip = "Tip: " + tip;
+        mode.ModeDiscription = "Mode Description:\n" + tip;
         Set(mode, "Best", best);
         return mode;
     }

@@ -10,6 +10,8 @@ public static class Program
             : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CarGame");
         Player player = new Player();
         player.Boot(folder);
+        // The scene's Start runs, so the first command already sees the landing screen.
+        player.Frames(1);
         string line;
         while (!player.Ended && (line = Console.ReadLine()) != null)
             player.Run(line);

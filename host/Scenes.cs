@@ -2,7 +2,6 @@
 // helpers that place objects as the Unity editor would: named, tagged, parented, with components
 // and their serialized fields.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;

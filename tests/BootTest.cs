@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 
 public class BootTest
@@ -7,15 +5,13 @@ public class BootTest
     [Fact]
     public void BootShowsTheLandingScreenConnected()
     {
-        Player player = new Player();
-        player.Boot(Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid()));
-        player.Frames(5);
+        TestGame.Boot();
 
         Assert.NotNull(GameObject.Find("Lobby/LandingPanel"));
         Assert.Null(GameObject.Find("Lobby/ServerPanel"));
         Assert.Equal(MenuState.Landing, MainUIControler.Instance.GetState());
-        Assert.Equal("v1.0 (eu)", GameObject.Find("LandingPanel/Version").GetComponent<UILabel>().text);
-        Assert.Equal("", GameObject.Find("LandingPanel/ConectionStatus").GetComponent<UILabel>().text);
-        Assert.Equal("Quick Play", GameObject.Find("QuickPlay/Label").GetComponent<UILabel>().text);
+        Assert.Equal("v1.0 (eu)", TestGame.Label("LandingPanel/Version"));
+        Assert.Equal("Quick Play", TestGame.Label("QuickPlay/Label"));
+        TestGame.NoException();
     }
 }

@@ -36,7 +36,7 @@ namespace UnityEngine
             foreach (var g in prefabs.Values) Forget(g);
             objects.Clear(); prefabs.Clear(); destroys.Clear(); loads.Clear(); invokes.Clear(); coroutines.Clear();
             keys.Clear(); keysNext.Clear(); GuiLabels.Clear();
-            time = 0; frame = 0; level = 0; timeScale = 1f; building = false; QuitRequested = false;
+            time = 0; frame = 0; level = 0; booted = false; timeScale = 1f; building = false; QuitRequested = false;
             DataFolder = dataFolder;
             Directory.CreateDirectory(dataFolder);
             PlayerPrefs.Read();
@@ -97,6 +97,8 @@ namespace UnityEngine
 
         public static List<GameObject> Roots() => objects.FindAll(g => g.transform.parent == null);
 
+        static bool booted;
+
         static void Load(int i, AsyncOperation op)
         {
             if (op == null)
@@ -109,7 +111,9 @@ namespace UnityEngine
             finally { building = false; }
             Refresh(objects.ToArray());
             if (op != null) op.isDone = true;
-            else Broadcast("OnLevelWasLoaded", i);
+            // Unity sends no OnLevelWasLoaded for the scene the player starts in.
+            else if (booted) Broadcast("OnLevelWasLoaded", i);
+            booted = true;
         }
 
         // The GameObject and all below it, parents first.
