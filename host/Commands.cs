@@ -65,6 +65,12 @@ public class Player
                 Tap(go, w[2], w.Skip(3).ToArray());
                 return;
             case "type":
+                UISlider slider = w.Length < 3 ? null : Find(w[1])?.GetComponent<UISlider>();
+                if (slider != null)
+                {
+                    slider.value = Num(w[2]);
+                    return;
+                }
                 UIInput input = w.Length < 2 ? null : Find(w[1])?.GetComponent<UIInput>();
                 if (input == null)
                     break;
@@ -83,9 +89,11 @@ public class Player
                 Frames(Math.Max(1, (int)Math.Round(Num(w[1]) / Engine.FrameTime)));
                 return;
             case "move":
-                if (w.Length < 5 || (go = Find(w[1])) == null)
+                // move OBJECT X Y Z, or move OBJECT ONTO (onto that object, e.g. a coin).
+                GameObject onto = w.Length == 3 ? Find(w[2]) : null;
+                if (w.Length < 5 && onto == null || (go = Find(w[1])) == null)
                     break;
-                go.transform.position = new Vector3(Num(w[2]), Num(w[3]), Num(w[4]));
+                go.transform.position = onto != null ? onto.transform.position : new Vector3(Num(w[2]), Num(w[3]), Num(w[4]));
                 Frames(1);
                 return;
             case "show":
@@ -119,6 +127,37 @@ public class Player
                 if (w.Length < 4)
                     break;
                 PhotonServer.SetProperty(w[1], w[2], PropertyValue(w[2], w[3]));
+                Frames(1);
+                return;
+            case "rpc":
+                // A remote player's RPC on the room's view (Managers); a player's name passes that player,
+                // other arguments take the type of the method's parameter (numbers, true/false).
+                if (w.Length < 3)
+                    break;
+                MethodInfo rpc = Find("Managers").GetComponents<MonoBehaviour>().SelectMany(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    .FirstOrDefault(m => m.Name == w[2] && m.GetParameters().Length == w.Length - 3);
+                PhotonServer.Rpc(w[1], 1, w[2], w.Skip(3).Select((a, i) => PhotonNetwork.playerList.FirstOrDefault(p => p.name == a) ?? (rpc == null ? a : Arg(a, rpc.GetParameters()[i].ParameterType))).ToArray());
+                Frames(1);
+                return;
+            case "load":
+                if (w.Length < 2)
+                    break;
+                PhotonServer.LoadLevel(int.Parse(w[1]));
+                Frames(2);
+                return;
+            case "sync":
+                if (w.Length < 3)
+                    break;
+                PhotonServer.Serialize(int.Parse(w[1]), w.Skip(2).Select(v => (object)Num(v)).ToArray());
+                Frames(1);
+                return;
+            case "network":
+                // off: the connection drops and connecting fails; on: the server is reachable again.
+                if (w.Length < 2)
+                    break;
+                PhotonServer.Reachable = w[1] == "on";
+                if (!PhotonServer.Reachable && PhotonNetwork.connected)
+                    PhotonNetwork.Disconnect();
                 Frames(1);
                 return;
             case "quit":
@@ -183,8 +222,8 @@ public class Player
     }
 
     /// <summary>
-    /// Calls METHOD (private too) on the first component of the object that has it with a fitting
-    /// parameter count, as an NGUI button message would, then runs one frame.
+    /// Calls METHOD (private or static too) on the first component of the object that has it with a
+    /// fitting parameter count, as an NGUI button message would, then runs one frame.
     /// </summary>
     void Tap(GameObject go, string method, string[] args)
     {
@@ -192,7 +231,7 @@ public class Player
         {
             for (Type t = c.GetType(); t != null; t = t.BaseType)
             {
-                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     ParameterInfo[] ps = m.GetParameters();
                     if (m.Name != method || args.Length > ps.Length || args.Length < ps.Count(p => !p.IsOptional))

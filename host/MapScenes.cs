@@ -33,7 +33,7 @@ public static partial class Scenes
         GameObject map = Obj("Map");
         BoxCollider ground = Add<BoxCollider>(Obj("Ground", map.transform));
         ground.center = new Vector3(0, -1, 0);
-        ground.size = new Vector3(400, 2, 400);
+        ground.size = new Vector3(600, 2, 400);
         MapController control = info.race ? Add<RaceController>(map) : Add<MapController>(map);
         control.thisMap = (MapSelection)(level - 2);
         control.spawningCoins = info.coins;
@@ -47,6 +47,13 @@ public static partial class Scenes
             RaceController race = (RaceController)control;
             race.CheckPoints = Corners(map.transform, "CheckPoints", 60, 1);
             race.CheckPointParent = race.CheckPoints[0].parent.gameObject;
+            // A weapon pickup half way along each of three sides, with the race's checkpoints.
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject pickup = Obj(new[] { "Ball", "Mine", "Nothing" }[i] + "Pickup", race.CheckPointParent.transform, new Vector3(i == 1 ? 60 : 0, 1, i == 0 ? 60 : i == 1 ? 0 : -60));
+                Add<WeaponPickup>(pickup).type = (WeaponType)i;
+                Prefabs.Trigger(pickup, new Vector3(6, 4, 6));
+            }
             race.CheckPointParent.SetActive(false);
         }
 
@@ -132,10 +139,17 @@ public static partial class Scenes
         grass.Terrain = Part<Terrain>(props.gameObject, "Terrain", Vector3.zero).gameObject;
         grass.Terrain.GetComponent<Terrain>().terrainData = new TerrainData { physicMaterial = grass.grassMaterial = new PhysicMaterial() };
         GameObject garage = Prop(props, "GarageDoor");
-        Add<GarageDoor>(garage).door = Obj("Door", garage.transform);
+        Add<GarageDoor>(garage).door = Obj("Door", garage.transform, garage.transform.position + new Vector3(1.54f, 0, 0));
         GameObject drop = Prop(props, "CoinDropCamera");
         CoinDropCamera dropCam = Add<CoinDropCamera>(drop);
         dropCam.mainCam = GameObject.FindGameObjectWithTag("MainCamera").transform;
         dropCam.camTarget = Obj("CamTarget", drop.transform, drop.transform.position + new Vector3(0, 20, -20)).transform;
+        Add<GUIUtils>(props.gameObject);
+        GameObject results = Obj("ResultsCam", props);
+        Add<Camera>(results);
+        Add<UIViewport>(results);
+        ResultsCam resultsCam = Add<ResultsCam>(results);
+        resultsCam.DefaultPos = new Vector3(0, 30, -60);
+        resultsCam.DefaultTarget = props.gameObject;
     }
 }

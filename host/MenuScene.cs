@@ -79,6 +79,7 @@ public static partial class Scenes
         Add<AchievementPopupManager>(game);
         Add<AnalyticsTracker>(game);
         Add<SinglePlayerManager>(game);
+        Add<RemoteCars>(game);
         control.SoloVehicles = Prefabs.Vehicles(false);
         control.multiPlayerVehicles = Prefabs.Vehicles(true);
         TargetArrow arrow = Add<TargetArrow>("TargetArrow", game.transform);
@@ -91,13 +92,13 @@ public static partial class Scenes
         Add<PhotonView>(managers).viewID = 1;
         Set(Add<Managers>(managers), "match", match);
         GameObject modes = Obj("ModeManagers", managers.transform);
-        match.coinMode = Mode<CoinMode>(modes, ModeType.StarMode, "Stars", 180, "Stars", "Pick up the coins that drop every few seconds: gold 3, silver 2, bronze 1.", "StarModeWins", "StarModeBest");
-        match.flagMode = Mode<FlagMode>(modes, ModeType.FlagMode, "Flag", 180, "Points", "Grab the flag and keep it: every second you carry it scores.", "FlagModeWins", "FlagModeBest");
+        match.coinMode = Mode<CoinMode>(modes, ModeType.StarMode, "Stars", 180, "Stars", "Pick up the coins that drop every few seconds: gold 3, silver 2, bronze 1.", "CoinWins", "CoinBest");
+        match.flagMode = Mode<FlagMode>(modes, ModeType.FlagMode, "Flag", 180, "Points", "Grab the flag and keep it: every second you carry it scores.", "FlagWins", "FlagBest");
         match.infectionMode = Mode<InfectionMode>(modes, ModeType.InfectionMode, "Infection", 150, "Tags", "One player starts as the zombie: tag everyone before time runs out, or survive.", "InfectionZombieWins", "InfectionSurvivorWins", "InfectionZombieTags");
-        match.enduranceRaceMode = Mode<EnduranceRaceMode>(modes, ModeType.EnduranceRaceMode, "Endurance Race", 240, "Checkpoints", "Drive through the checkpoints in order, lap after lap: each one scores.", "EnduranceWins", "EnduranceBest");
+        match.enduranceRaceMode = Mode<EnduranceRaceMode>(modes, ModeType.EnduranceRaceMode, "Endurance Race", 240, "Checkpoints", "Drive through the checkpoints in order, lap after lap: each one scores.", "EnduranceWins", "enduranceScore");
         match.shootingMode = Mode<ShootingMode>(modes, ModeType.DeathmatchMode, "Deathmatch", 180, "Hits", "Shoot the other cars or leave mines behind you: every hit scores.", "DeathmatchWins", "DeathmatchBest");
         match.shootingMode.DeathMAtchMode = true;
-        match.raceBattleMode = Mode<RaceBattleMode>(modes, ModeType.RaceBattleMode, "Race Battle", 240, "Points", "Race through the checkpoints; each one hands you a shot or a mine.", "RaceBattleWins", "RaceBattleBest");
+        match.raceBattleMode = Mode<RaceBattleMode>(modes, ModeType.RaceBattleMode, "Race Battle", 240, "Points", "Race through the checkpoints; pickups hand you a shot or a mine.", "RaceBattleWins", "RaceBattleBest");
         match.stuntMode = Mode<StuntMode>(modes, ModeType.StuntMode, "Stunt", 180, "Points", "Get air: the longer you fly the more it scores, if you land it.", "StuntWins", "StuntBest");
         match.kingOfTheHillMode = Mode<KingOfTheHillMode>(modes, ModeType.KingOfHill, "King of the Hill", 180, "Seconds", "Hold the zone: every second inside scores, and the zone moves.", "KingWins", "KingBest");
         match.raceMode = Mode<RaceMode>(modes, ModeType.RaceMode, "Race", 240, "Seconds", "First past the last checkpoint wins; the others have 20 seconds left.", "RaceWins", "RaceBest");
@@ -150,8 +151,7 @@ public static partial class Scenes
         Set(main, "PlayerNameAndLevelLables", Labels(wallet.transform, "NameAndLevel"));
         Set(main, "XpSliders", Add<UISlider>("XP", wallet.transform));
         GameObject more = Obj("GetMoreButtons", ui);
-        Add<GetMoreCoinsText>(more);
-        Label("Label", more.transform, "GET MORE COINS");
+        Add<CoinButtonBinding>(Label("Label", more.transform).gameObject).source = Add<GetMoreCoinsText>(more);
         Set(main, "GetMoreButtons", more);
 
         LobbyControler lobby = BuildLobby(ui);
@@ -159,7 +159,7 @@ public static partial class Scenes
         Set(main, "Single", Add<SinglePlayerUI>("SinglePlayer", ui));
         Set(main, "Garage", BuildGarage(ui));
         ShopControler shop = Add<ShopControler>("Shop", ui);
-        string[] items = { "hoverboardfree", "stuntbikefree", "tankfree", "mtfree" };
+        string[] items = { "hoverboardfree", "stuntbikefree", "tankfree", "mtfree", "UnlockedPremiumVersion" };
         Set(shop, "Items", items);
         Set(shop, "PriceLabels", Labels(shop.transform, items));
         Set(main, "Shop", shop);
@@ -175,12 +175,7 @@ public static partial class Scenes
         foreach (string field in new[] { "Title", "Body", "TimerLabel", "PosLable", "PlayersLable", "ScoreLable" })
             Set(results, field, Label(field, results.transform));
         Set(main, "Results", results);
-        GooglePlayMenu google = Add<GooglePlayMenu>("GooglePlayMenu", ui);
-        GooglePlayManager play = Add<GooglePlayManager>(google.gameObject);
-        play._loginText = Label("LoginText", google.transform);
-        play._avatar = Add<UITexture>("Avatar", google.transform);
-        play._Sprite = Add<UISprite>("Sprite", google.transform);
-        Set(main, "googlePlayMenu", google);
+        Set(main, "googlePlayMenu", Add<GooglePlayMenu>("GooglePlayMenu", ui));
 
         FirstTimeMenu first = Add<FirstTimeMenu>("FirstTimeMenu", ui);
         GameObject pannel = Hidden("Pannel", first.transform);
@@ -213,8 +208,10 @@ public static partial class Scenes
         Set(lobby, "ButtonColour", Color.gray);
         Set(lobby, "LandingConectedButtons", Widget("ConectedButtons", landing));
         Set(lobby, "LandingConectedIcon", Widget("ConectedIcon", landing));
-        Set(lobby, "LandingFailedIcon", Widget("FailedIcon", landing, false));
-        Set(lobby, "LandingConectingLabel", Label("ConectingLabel", landing));
+        // The failed icon carries the "Not Connected" label; a new attempt hides both.
+        UIWidget failed = Widget("FailedIcon", landing, false);
+        Set(lobby, "LandingFailedIcon", failed);
+        Set(lobby, "LandingConectingLabel", Label("ConectingLabel", failed.transform));
         Set(lobby, "ConectionStatusLevels", Labels(landing, "ConectionStatus"));
         UIWidget moreGamers = Widget("MoreGamersLanding", landing);
         Set(lobby, "MoreGamersLanding", moreGamers);
@@ -253,10 +250,17 @@ public static partial class Scenes
         UIScrollView scroll = Add<UIScrollView>("View", rooms);
         Set(lobby, "View", scroll);
         UIGrid grid = Add<UIGrid>("RoomGrid", scroll.transform);
+        grid.gameObject.SetActive(false); // closed until a room list opens
         Set(lobby, "RoomGrid", grid);
         Set(lobby, "RoomButtonParent", grid.gameObject);
         Set(lobby, "ServerButtonPrfab", Prefabs.ServerButton());
-        Set(lobby, "GooglePlay", Widget("GooglePlay", t, false));
+        // The Google Play sign-in button shown on the single player and options screens.
+        UIWidget google = Widget("GooglePlay", t, false);
+        Set(lobby, "GooglePlay", google);
+        GooglePlayManager play = Add<GooglePlayManager>(google.gameObject);
+        play._loginText = Label("LoginText", google.transform);
+        play._avatar = Add<UITexture>("Avatar", google.transform);
+        play._Sprite = Add<UISprite>("Sprite", google.transform);
         return lobby;
     }
 

@@ -22,7 +22,7 @@ public static class Prefabs
         Register(Coin("GoldCoin", CoinType.Gold));
         GameObject flag = Networked("PhotonFlag");
         Add<FlagScript>(flag);
-        Trigger(flag, new Vector3(3, 3, 3));
+        Trigger(flag, new Vector3(4, 4, 4));
         Register(flag);
         Register(Hill());
         Register(Crate());
@@ -37,6 +37,8 @@ public static class Prefabs
         Register(MakeGarageIcon());
         Register(MakePatternIcon());
         Register(MakeServerButton());
+        foreach (string clip in new[] { "TitleScreen", "CoinSound" })
+            Resources.Assets[clip] = new AudioClip { name = clip };
     }
 
     static void Register(GameObject root)
@@ -119,11 +121,11 @@ public static class Prefabs
     /// <summary>
     /// A car: body on the ground at its root's height, the front trigger two levels down
     /// (Body/frontcol), the infection effect and collider, the shadow toggle and four wheels.
-    /// Online cars carry the network parts.
+    /// Online cars carry the network parts and the tag of other players' cars (ours is retagged).
     /// </summary>
     static GameObject Vehicle(Car car, bool online)
     {
-        GameObject root = online ? Networked(car.GetPrefabName(true)) : Prefab(car.GetPrefabName(false));
+        GameObject root = online ? Networked(car.GetPrefabName(true), "EnemyCar") : Prefab(car.GetPrefabName(false));
         root.layer = 8;
         Add<Rigidbody>(root).mass = 1000;
         Box(root, new Vector3(0, 1, 0), new Vector3(2, 1, 4));
@@ -137,6 +139,7 @@ public static class Prefabs
         Child("ZombieEffect", root, Vector3.zero).SetActive(false);
         GameObject photonCollider = Child("PhotonCollider", root, Vector3.zero);
         Trigger(photonCollider, new Vector3(2.2f, 2, 4.2f)).center = new Vector3(0, 1, 0);
+        Add<ZombieHitSensor>(photonCollider);
         photonCollider.SetActive(false);
         Child("Shadow", Child("PhotonToggle", root, Vector3.zero), Vector3.zero);
         for (int i = 0; i < WheelPlaces.Length; i++)
@@ -187,7 +190,7 @@ public static class Prefabs
     {
         GameObject coin = Networked(name, "Coin");
         Add<CoinPickup>(coin).type = type;
-        Trigger(coin, new Vector3(2, 2, 2));
+        Trigger(coin, new Vector3(4, 4, 4));
         return coin;
     }
 

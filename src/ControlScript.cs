@@ -703,7 +703,7 @@ public class ControlScript : MonoBehaviour
 
     public string GetSPVehicleName(int number)
     {
-        return carData.GetCarFromIterator(number).GetPrefabName(true);
+        return carData.GetCarFromIterator(number).GetPrefabName(false);
     }
 
     public void VehicleSelectColour()

@@ -432,9 +432,8 @@ public class CustomiseMenuControler : MonoBehaviour {
             SaveGameHandler.instance.SaveLocal(false);
             MainUIControler.Instance.Refresh();
             AchievementTriggerManager.Instance.CurrentColour = "Custom";
-            // Color channels run from 0 to 1, so r equals 255 only if a caller passes unnormalised
-            // values.
-            if (newColour.r == 255 && newColour.g < 20 && newColour.b < 20) {
+            // Color channels run from 0 to 1: full red with green and blue under 20 of 255.
+            if (newColour.r == 1 && newColour.g < 20 / 255f && newColour.b < 20 / 255f) {
                 AchievementTriggerManager.Instance.CurrentColour = "Red";
             }
             MainUIControler.Instance.SendAnaliticsHit("Customise", "Paint", "Advanced", -1);

@@ -243,10 +243,8 @@ public class LobbyControler : MonoBehaviour {
                 thisBut.transform.localScale = new Vector3(1, 1, 1);
                 ServerButtons.Add(thisBut);
 
-                // Both timers are set because each method sends itself to the other when AllRooms
-                // has changed, so whichever view is current on the next tick is the one rebuilt.
-                // Callers cancel both before refreshing so timers do not pile up.
-                Invoke("RefreshGameList", 10);
+                // One timer: each method sends itself to the other when AllRooms has changed, so
+                // whichever view is current on the next tick is the one rebuilt.
                 Invoke("RefreshAllGameList", 10);
             } else {
                 // Outside the lobby the list holds a single disconnected entry instead of rooms,

@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Holds the Notification popup and passes its Open calls on. Notification.Close ends in
 /// MainUIControler.CloseNote, which calls Close here again; by then the popup is hidden, so Close
-/// shows the next queued achievement instead of closing twice.
+/// shows the next queued achievement instead of closing twice, on the next frame, as a button
+/// (FullButtonEvent) may still close the popup after its callback closed it.
 /// </summary>
 public class NotificationPannel : MonoBehaviour
 {
@@ -32,6 +33,12 @@ public class NotificationPannel : MonoBehaviour
         if (Open)
             Note.Close();
         else if (Achievements.Count > 0)
+            Invoke("ShowAchievement", 0f);
+    }
+
+    void ShowAchievement()
+    {
+        if (!Open && Achievements.Count > 0)
             Note.ShowPushNote("Achievement Unlocked!\n" + Achievements.Dequeue().name);
     }
 

@@ -15,6 +15,7 @@ public class PurchaseManager : MonoBehaviour
         Instance = this;
         Unibiller.onPurchaseComplete += Purchased;
         Unibiller.onPurchaseFailed += Failed;
+        Unibiller.onTransactionsRestored += Restored;
     }
 
     public void RequestVehiclePurchase(Car car, UIVehicleicon icon, bool iapAllowed)
@@ -40,7 +41,7 @@ public class PurchaseManager : MonoBehaviour
             Application.OpenURL(ControlScript.moreGamesLink);
         else if (CanPay(car.GetPrice, car.GetName))
         {
-            OnlineVehicleManager.Instance.BuyVehicle(car.GetName);
+            ControlScript.Instance.BuyVehicle(car.GetName);
             Bought(car.GetName);
         }
     }
@@ -70,9 +71,16 @@ public class PurchaseManager : MonoBehaviour
         MainUIControler.Instance.Refresh();
     }
 
-    // A paid store item is a car or a car's chrome or gold paint.
+    // A paid store item is the premium unlock (no adverts), a car or a car's chrome or gold paint.
     void Purchased(PurchasableItem item)
     {
+        if (item.Id == "UnlockedPremiumVersion")
+        {
+            SaveGameHandler.instance.EditPremiumItem(item.Id, true);
+            ControlScript.Instance.unlockedPremiumVersion = true;
+            Bought(item.name);
+            return;
+        }
         CarData cars = ControlScript.Instance.carData;
         for (int i = 0; i < cars.NumberOfCars; i++)
         {
@@ -93,5 +101,11 @@ public class PurchaseManager : MonoBehaviour
     void Failed(Unibill.PurchaseFailedEvent failed)
     {
         MainUIControler.Instance.OpenIAPFailed(failed);
+    }
+
+    // The store's answer to MainUIControler.RestoreTransactions; restored items arrive as purchases.
+    void Restored(bool success)
+    {
+        MainUIControler.Instance.OpenRestoredPurchase(success, "Your purchases have been restored.");
     }
 }

@@ -90,6 +90,7 @@ public class RaceBattleMode : BaseMode
 			}
 		}
 		
+		weaponType = type;
 		if (type == WeaponType.PROJECTILE)
 		{
 			weaponType = WeaponType.PROJECTILE;

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A map with checkpoints. The local car reaching the next checkpoint scores a point and the arrow
-/// moves on. Endurance and battle laps go round; a race ends at the last checkpoint.
+/// A map with checkpoints. The local car reaching the next checkpoint scores a point (not in a race)
+/// and the arrow moves on. Endurance and battle laps go round; a race ends at the last checkpoint.
 /// </summary>
 public class RaceController : MapController {
 	public float _enduranceTimeLimit = 300;
@@ -37,10 +37,8 @@ public class RaceController : MapController {
 		if (!car || Vector3.Distance(car.transform.position, CheckPoints[nextCheckPoint].position) > CheckPointSize)
 			return;
 
-		PhotonNetwork.player.AddScore(1);
-		// In battle mode every checkpoint hands out a weapon.
-		if (raceType == racetype.BattleMode)
-			Eventmanager.TriggerEvent((Random.value < 0.5f ? "equippedBall" : "equippedMine") + PhotonNetwork.player.ID);
+		if (raceType != racetype.Race)
+			PhotonNetwork.player.AddScore(1);
 
 		nextCheckPoint++;
 		if (raceType == racetype.Race && nextCheckPoint == CheckPoints.Length) {

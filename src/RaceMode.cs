@@ -25,6 +25,7 @@ public class RaceMode : BaseMode
     public override void BeginMode()
     {
 		base.BeginMode();  
+		raceOver = false;
 		TargetArrow.Instance.ChangeTarget(RaceMap.CheckPoints[0].gameObject);
        	ControlScript.Instance.newVehicle.rigidbody.isKinematic = false;
 		

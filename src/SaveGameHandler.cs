@@ -68,7 +68,7 @@ public class SaveGameHandler
 	}
 
 	/// <summary>
-	/// A car with no record gets one; only the build's main car starts unlocked.
+	/// A car with no record gets one, with every pattern unbought; only the build's main car starts unlocked.
 	/// </summary>
 	public CarInfo GetCar(string saveName)
 	{
@@ -79,6 +79,7 @@ public class SaveGameHandler
 		CarInfo car = new CarInfo();
 		car.name = saveName.Replace(" ", string.Empty);
 		car.unlocked = car.name == MainCar.GetSaveName;
+		car.paintBought = Array.ConvertAll(ControlScript.Instance.carData.GetAllPatterns(), p => new Owned { name = p });
 		data.AddNewItem(car);
 		return car;
 	}
@@ -160,10 +161,9 @@ public class SaveGameHandler
 			data._scoreData.UpdateScore(key, value, upload);
 	}
 
-	// Each boost upgrade bought in the store raises the boost level by one.
+	// The level is a field of the save, read by LoadData; nothing in the game raises it.
 	public void LoadBoostLevel()
 	{
-		data.extraBoostLevel = Unibiller.GetPurchaseCount(Unibiller.GetPurchasableItemById("boostupgrade"));
 	}
 
 	public int GetBoostLevel()

@@ -61,7 +61,7 @@ public class Scores {
 			_scoreData[index].value -= value;
 		
 		if(GetGoogleID(key) != string.Empty && save)
-				GooglePlayManager.UploadScore(GetGoogleID(key), value);
+				GooglePlayManager.UploadScore(GetGoogleID(key), _scoreData[index].value);
 	}
 	
 	public bool CheckScoreExists(string key) {

@@ -2,6 +2,9 @@ using UnityEngine;
 
 public class SinglePlayerUI : MonoBehaviour
 {
+    // The SP car of the solo run whose map is loading; -1: none.
+    int car = -1;
+
     public void Open()
     {
         gameObject.SetActive(true);
@@ -10,5 +13,28 @@ public class SinglePlayerUI : MonoBehaviour
     public void Close()
     {
         gameObject.SetActive(false);
+    }
+
+    // A solo run: the map loads, then the chosen SP car spawns on it, the solo HUD opens and the run starts.
+    public void Play(int soloCar, MapSelection map, SoloGameMode mode)
+    {
+        car = soloCar;
+        ControlScript.Instance.SetSoloVehicle(car);
+        SinglePlayerManager.Instance.currentGameMode = mode;
+        Application.LoadLevel(2 + (int)map);
+    }
+
+    void OnLevelWasLoaded(int level)
+    {
+        MapController map = FindObjectOfType<MapController>();
+        if (car < 0 || !map)
+            return;
+        ControlScript control = ControlScript.Instance;
+        string name = control.GetSPVehicleName(car);
+        control.newVehicle = (GameObject)Instantiate(System.Array.Find(control.SoloVehicles, v => v.name == name));
+        map.SinglePlayerSetup(control.newVehicle);
+        car = -1;
+        MainUIControler.Instance.SetSoloGameUI(SinglePlayerManager.Instance.currentGameMode);
+        control.StartSoloMode();
     }
 }

@@ -1,4 +1,4 @@
-// Stands in for Google Mobile Ads' InterstitialAd: loads on the next frame, a show is printed.
+// Stands in for Google Mobile Ads' InterstitialAd: loads on the next frame, a show is printed and pauses the app.
 using System;
 using UnityEngine;
 
@@ -38,6 +38,9 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Engine.Output("Ad shown: interstitial " + adUnitId);
             OnAdOpening?.Invoke(this, EventArgs.Empty);
+            // The ad covers the app, which pauses until the player closes it.
+            Engine.Broadcast("OnApplicationPause", true);
+            Engine.Broadcast("OnApplicationPause", false);
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
 

@@ -51,6 +51,9 @@ public static class PhotonNetwork
 
     public static bool inRoom { get { return room != null; } }
 
+    // The server's clock in seconds; here every client shares the engine's.
+    public static double time { get { return Time.time; } }
+
     public static bool isMasterClient { get { return player.isMasterClient; } }
 
     public static PhotonPlayer[] playerList { get { return room == null ? new[] { player } : room.players.ToArray(); } }
@@ -114,8 +117,10 @@ public static class PhotonNetwork
         Post(() => Engine.Broadcast("OnDisconnectedFromPhoton"));
     }
 
+    // Not connected, PUN refuses the operation: no callback follows.
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
+        if (!connected) return false;
         connectionStateDetailed = ClientState.Joining;
         Post(() =>
         {
@@ -137,6 +142,7 @@ public static class PhotonNetwork
 
     public static bool JoinRoom(string roomName)
     {
+        if (!connected) return false;
         connectionStateDetailed = ClientState.Joining;
         Post(() =>
         {
@@ -151,6 +157,7 @@ public static class PhotonNetwork
     // A room fits when it has space, the same maximum and every expected property.
     public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers)
     {
+        if (!connected) return false;
         connectionStateDetailed = ClientState.Joining;
         Post(() =>
         {
@@ -186,6 +193,9 @@ public static class PhotonNetwork
     {
         Enter(joined);
         Engine.Broadcast("OnJoinedRoom");
+        // With automaticallySyncScene we follow the master's level (PUN's room property "curScn").
+        object scene = joined.CustomProperties["curScn"];
+        if (automaticallySyncScene && scene != null && (int)scene != Application.loadedLevel) Application.LoadLevel((int)scene);
     }
 
     static void Fail(string callback, int code, string message)
@@ -215,7 +225,7 @@ public static class PhotonNetwork
     }
 
     // The ids are set on the prefab, so the copy wakes with them.
-    static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, int ownerId)
+    internal static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, int ownerId)
     {
         GameObject prefab = (GameObject)Resources.Load(prefabName);
         foreach (PhotonView view in prefab.GetComponentsInChildren<PhotonView>(true))
@@ -248,6 +258,7 @@ public static class PhotonNetwork
 
     public static void LoadLevel(int levelNumber)
     {
+        if (isMasterClient) room.CustomProperties["curScn"] = levelNumber;
         Application.LoadLevel(levelNumber);
     }
 

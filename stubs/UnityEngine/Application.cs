@@ -46,6 +46,9 @@ namespace UnityEngine
 
     public static class Resources
     {
-        public static Object Load(string path) => Engine.prefabs.TryGetValue(path, out var prefab) ? prefab : null;
+        // Stand-in only: the assets that are no prefab (the sound clips), by name.
+        public static readonly System.Collections.Generic.Dictionary<string, Object> Assets = new System.Collections.Generic.Dictionary<string, Object>();
+
+        public static Object Load(string path) => Engine.prefabs.TryGetValue(path, out var prefab) ? prefab : Assets.TryGetValue(path, out var asset) ? asset : null;
     }
 }

@@ -7,9 +7,9 @@ namespace UnityEngine
     {
         public static bool GetKeyDown(KeyCode key) => Engine.keys.Contains(key);
         public static bool GetKeyDown(string name) => Enum.TryParse(name, true, out KeyCode key) && GetKeyDown(key);
-        // No axis or button is held on this machine.
+        // The project's input settings: Space is the "EBrake" button; no axis is held on this machine.
         public static float GetAxis(string axisName) => 0f;
-        public static bool GetButton(string buttonName) => false;
+        public static bool GetButton(string buttonName) => buttonName == "EBrake" && GetKeyDown(KeyCode.Space);
     }
 
     public enum KeyCode
