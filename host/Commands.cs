@@ -34,9 +34,7 @@ public class Player
         Engine.Output(line);
     }
 
-    /// <summary>
-    /// One typed line; '#' starts a comment. Errors print and the game goes on.
-    /// </summary>
+    // One typed line; '#' starts a comment. Errors print and the game goes on.
     public void Run(string commandLine)
     {
         int hash = commandLine.IndexOf('#');
@@ -105,10 +103,7 @@ public class Player
             case "room":
                 if (w.Length < 5)
                     break;
-                int mode;
-                if (!int.TryParse(w[2], out mode))
-                    mode = (int)Enum.Parse(typeof(ModeType), w[2], true);
-                PhotonServer.AddRoom(w[1], mode, int.Parse(w[3]), int.Parse(w[4]));
+                PhotonServer.AddRoom(w[1], (int)Enum.Parse(typeof(ModeType), w[2], true), int.Parse(w[3]), int.Parse(w[4]));
                 Frames(1);
                 return;
             case "join":
@@ -172,23 +167,19 @@ public class Player
         return float.Parse(s, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>
-    /// Boxed as the game reads the key: "state" and "paintType" are bytes (a number or a name),
-    /// the other numbers ints, anything else text.
-    /// </summary>
+    // Boxed as the game reads the key: "state" and "paintType" are bytes (a number or a name),
+    // the other numbers ints, anything else text.
     static object PropertyValue(string key, string value)
     {
         int n;
         if (key == "state" || key == "paintType")
-            return (byte)(int.TryParse(value, out n) ? n : (int)Enum.Parse(key == "state" ? typeof(PlayerState) : typeof(PaintType), value, true));
+            return (byte)(int)Enum.Parse(key == "state" ? typeof(PlayerState) : typeof(PaintType), value, true);
         if (int.TryParse(value, out n))
             return n;
         return value;
     }
 
-    /// <summary>
-    /// The active GameObject whose name, or path from its root (or the end of that path), is NAME.
-    /// </summary>
+    // The active GameObject whose name, or path from its root (or the end of that path), is NAME.
     public static GameObject Find(string name)
     {
         foreach (GameObject root in Engine.Roots())
@@ -221,10 +212,8 @@ public class Player
         return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 
-    /// <summary>
-    /// Calls METHOD (private or static too) on the first component of the object that has it with a
-    /// fitting parameter count, as an NGUI button message would, then runs one frame.
-    /// </summary>
+    // Calls METHOD (private or static too) on the first component of the object that has it with a
+    // fitting parameter count, as an NGUI button message would, then runs one frame.
     void Tap(GameObject go, string method, string[] args)
     {
         foreach (Component c in go.GetComponents<Component>())

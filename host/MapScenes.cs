@@ -52,7 +52,7 @@ public static partial class Scenes
             {
                 GameObject pickup = Obj(new[] { "Ball", "Mine", "Nothing" }[i] + "Pickup", race.CheckPointParent.transform, new Vector3(i == 1 ? 60 : 0, 1, i == 0 ? 60 : i == 1 ? 0 : -60));
                 Add<WeaponPickup>(pickup).type = (WeaponType)i;
-                Prefabs.Trigger(pickup, new Vector3(6, 4, 6));
+                Trigger(pickup, new Vector3(6, 4, 6));
             }
             race.CheckPointParent.SetActive(false);
         }
@@ -79,13 +79,13 @@ public static partial class Scenes
         GameObject spot = Obj(name + "Spot", props, new Vector3(-190 + 20 * props.childCount, 0, 170));
         GameObject prop = Obj(name, spot.transform);
         if (trigger)
-            Prefabs.Trigger(prop, new Vector3(8, 4, 8));
+            Trigger(prop, new Vector3(8, 4, 8));
         return prop;
     }
 
     static T Part<T>(GameObject parent, string name, Vector3 offset) where T : Component
     {
-        return Add<T>(Obj(name, parent.transform, parent.transform.position + offset));
+        return Add<T>(Obj(name, parent.transform, offset));
     }
 
     static void BuildProps(Transform props)
@@ -114,7 +114,7 @@ public static partial class Scenes
         Add<PitchforkInteraction>(pitchfork);
         GameObject road = Prop(props, "Road", false);
         MeshRenderer surface = Part<MeshRenderer>(road, "Surface", Vector3.zero);
-        surface.sharedMaterial = Prefabs.Mat("Road");
+        surface.sharedMaterial = Mat("Road");
         surface.transform.localScale = new Vector3(5, 1, 1);
         Add<RoadScaler>(road).roads = new[] { surface.transform };
         Add<RotatingLight>(Prop(props, "RotatingLight", false));
@@ -139,11 +139,11 @@ public static partial class Scenes
         grass.Terrain = Part<Terrain>(props.gameObject, "Terrain", Vector3.zero).gameObject;
         grass.Terrain.GetComponent<Terrain>().terrainData = new TerrainData { physicMaterial = grass.grassMaterial = new PhysicMaterial() };
         GameObject garage = Prop(props, "GarageDoor");
-        Add<GarageDoor>(garage).door = Obj("Door", garage.transform, garage.transform.position + new Vector3(1.54f, 0, 0));
+        Add<GarageDoor>(garage).door = Obj("Door", garage.transform, new Vector3(1.54f, 0, 0));
         GameObject drop = Prop(props, "CoinDropCamera");
         CoinDropCamera dropCam = Add<CoinDropCamera>(drop);
         dropCam.mainCam = GameObject.FindGameObjectWithTag("MainCamera").transform;
-        dropCam.camTarget = Obj("CamTarget", drop.transform, drop.transform.position + new Vector3(0, 20, -20)).transform;
+        dropCam.camTarget = Obj("CamTarget", drop.transform, new Vector3(0, 20, -20)).transform;
         Add<GUIUtils>(props.gameObject);
         GameObject results = Obj("ResultsCam", props);
         Add<Camera>(results);

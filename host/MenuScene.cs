@@ -1,6 +1,6 @@
 // Scene 0 (the objects that live for the whole game: managers, modes, menus, camera) and scene 1
 // (the menu backdrop), as placeholders with the references the scripts expect.
-using System.Collections.Generic;
+using System;
 using SDD.Events;
 using UnityEngine;
 
@@ -37,27 +37,14 @@ public static partial class Scenes
         return Add<UIButton>(go);
     }
 
-    static T Panel<T>(string name, Transform parent) where T : Component
-    {
-        GameObject go = Obj(name, parent);
-        Add<UIPanel>(go);
-        return Add<T>(go);
-    }
-
     static Transform[] Points(Transform parent, params string[] names)
     {
-        Transform[] points = new Transform[names.Length];
-        for (int i = 0; i < names.Length; i++)
-            points[i] = Obj(names[i], parent).transform;
-        return points;
+        return Array.ConvertAll(names, name => Obj(name, parent).transform);
     }
 
     static UILabel[] Labels(Transform parent, params string[] names)
     {
-        UILabel[] labels = new UILabel[names.Length];
-        for (int i = 0; i < names.Length; i++)
-            labels[i] = Label(names[i], parent);
-        return labels;
+        return Array.ConvertAll(names, name => Label(name, parent));
     }
 
     static void BuildPersistent()
@@ -66,7 +53,7 @@ public static partial class Scenes
         GameObject game = Obj("ControlScript");
         ControlScript control = Add<ControlScript>(game);
         control.Build = buildType.normalFree;
-        Load(game.GetComponent<CarData>(), "CarData.json");
+        Fill(game.GetComponent<CarData>(), Json("CarData.json"));
         Add<CustomPropertiesHelper>(game);
         Add<FogAdmob>(game);
         Add<ResultsManager>(game);
@@ -84,7 +71,7 @@ public static partial class Scenes
         control.multiPlayerVehicles = Prefabs.Vehicles(true);
         TargetArrow arrow = Add<TargetArrow>("TargetArrow", game.transform);
         arrow.arrow = Hidden("Arrow", arrow.transform);
-        Add<MeshRenderer>(arrow.arrow).sharedMaterial = Prefabs.Mat("Arrow");
+        Add<MeshRenderer>(arrow.arrow).sharedMaterial = Mat("Arrow");
 
         // Matchmaking, its scene view (id 1), the game modes, the map list and the in-room controller.
         GameObject managers = Obj("Managers");
@@ -253,7 +240,7 @@ public static partial class Scenes
         grid.gameObject.SetActive(false); // closed until a room list opens
         Set(lobby, "RoomGrid", grid);
         Set(lobby, "RoomButtonParent", grid.gameObject);
-        Set(lobby, "ServerButtonPrfab", Prefabs.ServerButton());
+        Set(lobby, "ServerButtonPrfab", Prefabs.Get<ServerButtonScript>("ServerButton"));
         // The Google Play sign-in button shown on the single player and options screens.
         UIWidget google = Widget("GooglePlay", t, false);
         Set(lobby, "GooglePlay", google);
@@ -274,8 +261,8 @@ public static partial class Scenes
         Set(garage, "Grid", Add<UIGrid>("Grid", scroll.transform));
         Set(garage, "Camerapos", Points(panel, "CamBottomRight", "CamTopLeft", "CamPos"));
         Set(garage, "icons", Prefabs.Icons());
-        Set(garage, "IconPrefab", Prefabs.GarageIcon());
-        Set(garage, "OrderOfCars", (Vehicles[])System.Enum.GetValues(typeof(Vehicles)));
+        Set(garage, "IconPrefab", Prefabs.Get<GarageIconScript>("GarageIcon"));
+        Set(garage, "OrderOfCars", (Vehicles[])Enum.GetValues(typeof(Vehicles)));
 
         CustomiseMenuControler custom = Add<CustomiseMenuControler>("Customise", garage.transform);
         Transform c = custom.transform;
@@ -285,7 +272,7 @@ public static partial class Scenes
         UIScrollView patternView = Add<UIScrollView>("View", patterns.transform);
         Set(custom, "View", patternView);
         Set(custom, "Grid", Add<UIGrid>("Grid", patternView.transform));
-        Set(custom, "PatternPrefab", Prefabs.PatternIcon());
+        Set(custom, "PatternPrefab", Prefabs.Get<CustomPatternUI>("PatternIcon"));
         Set(custom, "BuyTextureButton", Button("BuyTexture", patterns.transform, "Buy"));
         foreach (string field in new[] { "buyButton", "buyPrice", "camoName", "TexturePrice" })
             Set(custom, field, Label(field, patterns.transform));
@@ -346,7 +333,7 @@ public static partial class Scenes
         Set(note, "CloseButton", Button("CloseButton", p, "X"));
         Set(note, "ButtonColour", Color.white);
         Set(note, "Pattern", Add<UITexture>("Pattern", p));
-        Set(note, "CoinObject", Prefabs.CoinModel());
+        Set(note, "CoinObject", Resources.Load("CoinModel"));
         Set(note, "LoadingIcon", Hidden("LoadingIcon", p));
         Set(note, "Stars", Hidden("Stars", p));
         return notes;

@@ -1,5 +1,6 @@
 // The prefabs of the build: the ones the code loads by name (cars, coins, flag, hill, crate, plane,
 // weapons) and the ones scene objects hold (menu icons, list entries, the coin model, the shell).
+using System;
 using UnityEngine;
 using static Scenes;
 
@@ -46,33 +47,21 @@ public static class Prefabs
         Engine.RegisterPrefab(root.name, root);
     }
 
-    static T Get<T>(string name)
+    public static T Get<T>(string name)
     {
         return ((GameObject)Resources.Load(name)).GetComponent<T>();
     }
 
     public static UIVehicleMainScreen MainIcon(Vehicles vehicle) { return Get<UIVehicleMainScreen>("MainIcon" + vehicle); }
-    public static GarageIconScript GarageIcon() { return Get<GarageIconScript>("GarageIcon"); }
-    public static CustomPatternUI PatternIcon() { return Get<CustomPatternUI>("PatternIcon"); }
-    public static ServerButtonScript ServerButton() { return Get<ServerButtonScript>("ServerButton"); }
-    public static GameObject CoinModel() { return (GameObject)Resources.Load("CoinModel"); }
 
     public static UIVehicleicon[] Icons()
     {
-        Car[] cars = Cars();
-        UIVehicleicon[] icons = new UIVehicleicon[cars.Length];
-        for (int i = 0; i < cars.Length; i++)
-            icons[i] = Get<UIVehicleicon>("Icon" + cars[i].GetVehicleType);
-        return icons;
+        return Array.ConvertAll(Cars(), car => Get<UIVehicleicon>("Icon" + car.GetVehicleType));
     }
 
     public static GameObject[] Vehicles(bool online)
     {
-        Car[] cars = Cars();
-        GameObject[] vehicles = new GameObject[cars.Length];
-        for (int i = 0; i < cars.Length; i++)
-            vehicles[i] = (GameObject)Resources.Load(cars[i].GetPrefabName(online));
-        return vehicles;
+        return Array.ConvertAll(Cars(), car => (GameObject)Resources.Load(car.GetPrefabName(online)));
     }
 
     // Built inactive, so nothing wakes before an instance is made.
@@ -90,19 +79,6 @@ public static class Prefabs
         return go;
     }
 
-    internal static Material Mat(string name)
-    {
-        return new Material(Shader.Find("Diffuse")) { name = name };
-    }
-
-    internal static BoxCollider Trigger(GameObject go, Vector3 size)
-    {
-        BoxCollider box = Add<BoxCollider>(go);
-        box.isTrigger = true;
-        box.size = size;
-        return box;
-    }
-
     static BoxCollider Box(GameObject go, Vector3 center, Vector3 size)
     {
         BoxCollider box = Add<BoxCollider>(go);
@@ -111,18 +87,9 @@ public static class Prefabs
         return box;
     }
 
-    static GameObject Child(string name, GameObject parent, Vector3 localPosition)
-    {
-        GameObject go = Obj(name, parent.transform);
-        go.transform.localPosition = localPosition;
-        return go;
-    }
-
-    /// <summary>
-    /// A car: body on the ground at its root's height, the front trigger two levels down
-    /// (Body/frontcol), the infection effect and collider, the shadow toggle and four wheels.
-    /// Online cars carry the network parts and the tag of other players' cars (ours is retagged).
-    /// </summary>
+    // A car: body on the ground at its root's height, the front trigger two levels down
+    // (Body/frontcol), the infection effect and collider, the shadow toggle and four wheels.
+    // Online cars carry the network parts and the tag of other players' cars (ours is retagged).
     static GameObject Vehicle(Car car, bool online)
     {
         GameObject root = online ? Networked(car.GetPrefabName(true), "EnemyCar") : Prefab(car.GetPrefabName(false));
@@ -130,31 +97,31 @@ public static class Prefabs
         Add<Rigidbody>(root).mass = 1000;
         Box(root, new Vector3(0, 1, 0), new Vector3(2, 1, 4));
         Add<VehicleParent>(root).getthisVehicle = car.GetVehicleType;
-        GameObject body = Child("Body", root, Vector3.zero);
+        GameObject body = Obj("Body", root.transform);
         body.layer = 8;
         MeshRenderer paint = Add<MeshRenderer>(body);
         paint.sharedMaterial = Mat(car.GetName);
-        Trigger(Child("frontcol", body, new Vector3(0, 1, 2)), new Vector3(2, 1, 1));
-        Trigger(Child("undertray", body, new Vector3(0, 0.2f, 0)), new Vector3(2, 0.4f, 4));
-        Child("ZombieEffect", root, Vector3.zero).SetActive(false);
-        GameObject photonCollider = Child("PhotonCollider", root, Vector3.zero);
+        Trigger(Obj("frontcol", body.transform, new Vector3(0, 1, 2)), new Vector3(2, 1, 1));
+        Trigger(Obj("undertray", body.transform, new Vector3(0, 0.2f, 0)), new Vector3(2, 0.4f, 4));
+        Obj("ZombieEffect", root.transform).SetActive(false);
+        GameObject photonCollider = Obj("PhotonCollider", root.transform);
         Trigger(photonCollider, new Vector3(2.2f, 2, 4.2f)).center = new Vector3(0, 1, 0);
         Add<ZombieHitSensor>(photonCollider);
         photonCollider.SetActive(false);
-        Child("Shadow", Child("PhotonToggle", root, Vector3.zero), Vector3.zero);
+        Obj("Shadow", Obj("PhotonToggle", root.transform).transform);
         for (int i = 0; i < WheelPlaces.Length; i++)
         {
-            GameObject wheel = Child("Wheel" + i, root, WheelPlaces[i]);
+            GameObject wheel = Obj("Wheel" + i, root.transform, WheelPlaces[i]);
             Add<WheelCollider>(wheel);
             Add<CarWheelColScript>(wheel).ebrake = i > 1;
-            GameObject capsule = Child("Capsule", wheel, Vector3.zero);
+            GameObject capsule = Obj("Capsule", wheel.transform);
             Add<CapsuleCollider>(capsule).height = 1;
             Add<WheelEnhance>(capsule);
         }
         if (car.GetVehicleType == global::Vehicles.Tank)
         {
-            EvtenoTurret turret = Add<EvtenoTurret>(Child("ActualTurret", root, new Vector3(0, 2, 0)));
-            turret.muzzle = Child("Muzzle", turret.gameObject, new Vector3(0, 0, 3)).transform;
+            EvtenoTurret turret = Add<EvtenoTurret>(Obj("ActualTurret", root.transform, new Vector3(0, 2, 0)));
+            turret.muzzle = Obj("Muzzle", turret.transform, new Vector3(0, 0, 3)).transform;
             turret.shell = (GameObject)Resources.Load("TankShell");
         }
         if (online)
@@ -180,7 +147,7 @@ public static class Prefabs
         T icon = Add<T>(root);
         icon.getthisVehicle = car.GetVehicleType;
         icon.Custom = car.isCustomizable;
-        MeshRenderer body = Add<MeshRenderer>(Child("Body", root, Vector3.zero));
+        MeshRenderer body = Add<MeshRenderer>(Obj("Body", root.transform));
         body.sharedMaterial = Mat(car.GetName);
         Set(icon, "Body", body);
         return root;
@@ -198,7 +165,7 @@ public static class Prefabs
     static GameObject Hill()
     {
         GameObject root = Networked("PhotonHill");
-        GameObject zone = Child("Hill", root, Vector3.zero);
+        GameObject zone = Obj("Hill", root.transform);
         HillScript hill = Add<HillScript>(zone);
         MeshRenderer render = Add<MeshRenderer>(zone);
         render.sharedMaterial = Mat("Hill");
@@ -215,7 +182,7 @@ public static class Prefabs
         Add<BonusCrate>(crate);
         Add<Rigidbody>(crate).mass = 50;
         Box(crate, new Vector3(0, 1, 0), new Vector3(2, 2, 2));
-        Trigger(Child("Pickup", crate, Vector3.zero), new Vector3(3, 3, 3)).center = new Vector3(0, 1, 0);
+        Trigger(Obj("Pickup", crate.transform), new Vector3(3, 3, 3)).center = new Vector3(0, 1, 0);
         return crate;
     }
 
@@ -232,12 +199,11 @@ public static class Prefabs
         GameObject root = Prefab("GarageIcon");
         GarageIconScript icon = Add<GarageIconScript>(root);
         Set(icon, "ButtonBackground", Add<UISprite>(root));
-        Set(icon, "VehicalPoint", Child("VehicalPoint", root, Vector3.zero).transform);
+        Set(icon, "VehicalPoint", Obj("VehicalPoint", root.transform).transform);
         foreach (string field in new[] { "OwnedLabel", "Name", "Price" })
-            Set(icon, field, Add<UILabel>(Child(field, root, Vector3.zero)));
-        GameObject locked = Child("Lock", root, Vector3.zero);
-        Set(icon, "Lock", locked);
-        Set(icon, "Texture", Add<UITexture>(Child("Texture", root, Vector3.zero)));
+            Set(icon, field, Add<UILabel>(Obj(field, root.transform)));
+        Set(icon, "Lock", Obj("Lock", root.transform));
+        Set(icon, "Texture", Add<UITexture>(Obj("Texture", root.transform)));
         Set(icon, "Drag", Add<UIDragScrollView>(root));
         return root;
     }
@@ -246,9 +212,9 @@ public static class Prefabs
     {
         GameObject root = Prefab("PatternIcon");
         CustomPatternUI icon = Add<CustomPatternUI>(root);
-        Set(icon, "Texture", Add<UITexture>(Child("Texture", root, Vector3.zero)));
-        Set(icon, "Name", Add<UILabel>(Child("Name", root, Vector3.zero)));
-        Set(icon, "Price", Add<UILabel>(Child("Price", root, Vector3.zero)));
+        Set(icon, "Texture", Add<UITexture>(Obj("Texture", root.transform)));
+        Set(icon, "Name", Add<UILabel>(Obj("Name", root.transform)));
+        Set(icon, "Price", Add<UILabel>(Obj("Price", root.transform)));
         return root;
     }
 
@@ -256,7 +222,7 @@ public static class Prefabs
     {
         GameObject root = Prefab("ServerButton");
         ServerButtonScript button = Add<ServerButtonScript>(root);
-        Set(button, "Label", Add<UILabel>(Child("Label", root, Vector3.zero)));
+        Set(button, "Label", Add<UILabel>(Obj("Label", root.transform)));
         Set(button, "Drag", Add<UIDragScrollView>(root));
         return root;
     }

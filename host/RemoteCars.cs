@@ -46,10 +46,8 @@ public class RemoteCars : MonoBehaviour
     }
 }
 
-/// <summary>
-/// What the remote client does when its car touches ours in an infection round: its zombie
-/// reports the hit to us; as a survivor it agrees with our report, takes the tag and pays us.
-/// </summary>
+// What the remote client does when its car touches ours in an infection round: its zombie
+// reports the hit to us; as a survivor it agrees with our report, takes the tag and pays us.
 public class RemoteTag : MonoBehaviour
 {
     static bool Zombie(PhotonPlayer p)

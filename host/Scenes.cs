@@ -32,17 +32,28 @@ public static partial class Scenes
         return go;
     }
 
-    public static GameObject Obj(string name, Transform parent, Vector3 position)
+    public static GameObject Obj(string name, Transform parent, Vector3 localPosition)
     {
         GameObject go = Obj(name, parent);
-        go.transform.position = position;
+        go.transform.localPosition = localPosition;
         return go;
     }
 
-    /// <summary>
-    /// AddComponent, then what Unity's serializer gives a placed component: no null text, array,
-    /// list or plain serializable object in its serialized fields.
-    /// </summary>
+    public static Material Mat(string name)
+    {
+        return new Material(Shader.Find("Diffuse")) { name = name };
+    }
+
+    public static BoxCollider Trigger(GameObject go, Vector3 size)
+    {
+        BoxCollider box = Add<BoxCollider>(go);
+        box.isTrigger = true;
+        box.size = size;
+        return box;
+    }
+
+    // AddComponent, then what Unity's serializer gives a placed component: no null text, array,
+    // list or plain serializable object in its serialized fields.
     public static T Add<T>(GameObject go) where T : Component
     {
         T c = go.AddComponent<T>();
@@ -67,27 +78,25 @@ public static partial class Scenes
         return Add<T>(Obj(name, parent));
     }
 
-    /// <summary>
-    /// Sets a serialized field (private too, declared on the type or a base type).
-    /// </summary>
-    public static void Set(object target, string field, object value)
+    // A serialized field, private too, declared on the type or a base type.
+    static FieldInfo Field(object target, string field)
     {
         for (Type t = target.GetType(); t != null; t = t.BaseType)
         {
             FieldInfo f = t.GetField(field, Fields);
             if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
+                return f;
         }
         throw new MissingFieldException(target.GetType().Name, field);
     }
 
-    /// <summary>
-    /// Reads a JSON value into a field's type: numbers, text, enum names, arrays, Material (by
-    /// name) and serializable objects by field name.
-    /// </summary>
+    public static void Set(object target, string field, object value)
+    {
+        Field(target, field).SetValue(target, value);
+    }
+
+    // A JSON value read into a field's type: numbers, text, enum names, arrays, Material (by name)
+    // and serializable objects by field name.
     static object Read(JsonElement e, Type t)
     {
         if (t == typeof(string))
@@ -101,7 +110,7 @@ public static partial class Scenes
         if (t == typeof(bool))
             return e.GetBoolean();
         if (t == typeof(Material))
-            return Pattern(e.GetString());
+            return new Material(Shader.Find("Diffuse")) { name = e.GetString(), mainTexture = new Texture2D { name = e.GetString() } };
         if (t.IsArray)
         {
             Array a = Array.CreateInstance(t.GetElementType(), e.GetArrayLength());
@@ -119,33 +128,19 @@ public static partial class Scenes
     {
         foreach (JsonProperty p in e.EnumerateObject())
         {
-            FieldInfo f = null;
-            for (Type t = o.GetType(); f == null && t != null; t = t.BaseType)
-                f = t.GetField(p.Name, Fields);
+            FieldInfo f = Field(o, p.Name);
             f.SetValue(o, Read(p.Value, f.FieldType));
         }
     }
 
-    /// <summary>
-    /// A file of src/Resources (copied beside the program) read into a component's fields.
-    /// </summary>
+    // A file of src/Resources (copied beside the program).
     static JsonElement Json(string file)
     {
         return JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", file))).RootElement;
     }
 
-    public static void Load(Component c, string file)
-    {
-        Fill(c, Json(file));
-    }
-
     public static Car[] Cars()
     {
         return (Car[])Read(Json("CarData.json").GetProperty("_cars"), typeof(Car[]));
-    }
-
-    static Material Pattern(string name)
-    {
-        return new Material(Shader.Find("Diffuse")) { name = name, mainTexture = new Texture2D { name = name } };
     }
 }

@@ -1,22 +1,16 @@
 using UnityEngine;
 
-public class AchievementMenu : MonoBehaviour
+public class AchievementMenu : MenuPanel
 {
     [SerializeField]
     private UILabel List;
 
-    //Lists the saved achievements, unlocked or with their progress
-    public void Open()
+    public override void Open()
     {
         string text = string.Empty;
         foreach (Achievements achievement in SaveGameHandler.instance.data._achievementsData)
             text += achievement.name + (achievement.unlocked ? " - Unlocked" : " - " + achievement.progress) + "\n";
         List.text = text;
-        gameObject.SetActive(true);
-    }
-
-    public void Close()
-    {
-        gameObject.SetActive(false);
+        base.Open();
     }
 }

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// Achievements unlocked in a room wait until the results close; elsewhere they pop up at once.
-/// </summary>
+// Achievements unlocked in a room wait until the results close; elsewhere they pop up at once.
 public class AchievementPopupManager : MonoBehaviour
 {
     public static AchievementPopupManager Instance;

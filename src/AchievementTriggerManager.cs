@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Tracks what happens in a round and unlocks achievements by name.
-/// </summary>
+// Tracks what happens in a round and unlocks achievements by name.
 public class AchievementTriggerManager : MonoBehaviour
 {
     public static AchievementTriggerManager Instance;
@@ -23,9 +21,6 @@ public class AchievementTriggerManager : MonoBehaviour
         Instance = this;
     }
 
-    /// <summary>
-    /// Unlocks the achievement the first time only: saved, sent to Google Play and queued as a popup.
-    /// </summary>
     public void HitTrigger(string name)
     {
         SaveGame save = SaveGameHandler.instance.data;

@@ -1,9 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The advanced colour picker: three sliders whose colour goes to the owner, as a preview or
-/// applied.
-/// </summary>
+// The advanced colour picker: three sliders whose colour goes to the owner.
 public class AdvancedPaint : MonoBehaviour
 {
     [SerializeField]

@@ -1,9 +1,7 @@
 using UnityEngine;
 using MoreGamers;
 
-/// <summary>
-/// Reports each finished round to analytics.
-/// </summary>
+// Reports each finished round to analytics.
 public class AnalyticsTracker : MonoBehaviour
 {
     public static AnalyticsTracker Instance;
@@ -13,7 +11,6 @@ public class AnalyticsTracker : MonoBehaviour
         Instance = this;
     }
 
-    // The position is one more than the number of players with a higher score.
     public void GameModeEnded()
     {
         AchievementTriggerManager round = AchievementTriggerManager.Instance;

@@ -1,14 +1,11 @@
 using UnityEngine;
 using System.Text.RegularExpressions;
 
-/// <summary>
-/// Player name filter.
-/// </summary>
+// Player name filter.
 public static class BannedWords
 {
     static string[] words = { "fuck", "shit", "cunt", "bitch", "bastard", "wanker", "dick", "piss", "twat", "slut" };
 
-    // Each listed word is replaced by as many stars, whatever its case.
     public static string checkSwearing(string text)
     {
         foreach (string word in words)

@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// The crate the cargo plane drops. The local car's touch collects the reward; once the timer runs
-/// out the master removes the crate, and whoever did not collect it missed the drop.
-/// </summary>
+// The crate the cargo plane drops. The local car's touch collects the reward; once the timer runs
+// out the master removes the crate, and whoever did not collect it missed the drop.
 public class BonusCrate : MonoBehaviour {
 	public float timer = 30;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Follows the target from behind and above, looking at it.
-/// </summary>
+// Follows the target from behind and above, looking at it.
 public class CameraScript : MonoBehaviour {
 	public Transform target;
 	public float distance = 8;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// A wheel's grip settings, read by the WheelEnhance on its capsule.
-/// </summary>
+// A wheel's grip settings, read by the WheelEnhance on its capsule.
 public class CarWheelColScript : MonoBehaviour {
 	public float grip = 1;
 	public float wideFric = 1;

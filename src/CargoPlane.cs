@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// The bonus drop plane. It flies along x over the drop zone at its flight height; the master's
-/// plane picks the zone, tells the others, drops the crate over it and is removed at the end.
-/// </summary>
+// The bonus drop plane. It flies along x over the drop zone at its flight height; the master's
+// plane picks the zone, tells the others, drops the crate over it and is removed at the end.
 public class CargoPlane : MonoBehaviour {
 	public float speed = 40;
 	public float flightDistance = 300;

@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// A coin of the coin mode. The local car's touch scores it, and the master removes it for
-/// everyone.
-/// </summary>
+// A coin of the coin mode. The local car's touch scores it, and the master removes it for
+// everyone.
 public class CoinPickup : Photon.MonoBehaviour {
 	// Set by the master's coin mode when it spawns the coin; other clients use the matchmaker's.
 	public CoinMode ModeControl;

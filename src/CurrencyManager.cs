@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The player's coins are Unibill's local "Credits" balance.
-/// </summary>
+// The player's coins are Unibill's local "Credits" balance.
 public class CurrencyManager : MonoBehaviour
 {
     public static CurrencyManager Instance;

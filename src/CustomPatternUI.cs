@@ -1,9 +1,7 @@
 using System.Text.RegularExpressions;
 using UnityEngine;
 
-/// <summary>
-/// One pattern in the customise grid; a tap previews it on the car and buys it when not owned.
-/// </summary>
+// One pattern in the customise grid; a tap previews it on the car and buys it when not owned.
 public class CustomPatternUI : MonoBehaviour
 {
     [SerializeField]

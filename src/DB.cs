@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Debug log channels, one per developer; a channel that is off prints nothing.
-/// </summary>
+// Debug log channels, one per developer; a channel that is off prints nothing.
 public static class DB
 {
     public static bool Dave = true, Sonny = true, Welvavel = true;

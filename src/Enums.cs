@@ -1,22 +1,22 @@
-public enum ModeType { Random = 0, StarMode, FlagMode, InfectionMode, EnduranceRaceMode, DeathmatchMode, RaceBattleMode, StuntMode, KingOfHill, RaceMode, FreeRoam }
+public enum ModeType { Random, StarMode, FlagMode, InfectionMode, EnduranceRaceMode, DeathmatchMode, RaceBattleMode, StuntMode, KingOfHill, RaceMode, FreeRoam }
 
 public enum MapSelection { Pinball, Bowling, TankTrack, ClassicMap, BlockFort, ShoppingMall, Coliseum, Airport, RaceTrack, GreenHillPark, Port, AircraftCarrier, Town, Farm, IceCap, UnderWater, Office, Golf }
 
 // The "state" player property, sent as byte.
 public enum PlayerState { Zombie = 0, HostZombie = 1, Survivor = 2, SuicideZombie = 3, None, Idle }
 
-public enum PaintType { basic = 0, silver, gold }
+public enum PaintType { basic, silver, gold }
 
 public enum TransactionType { None, IAP, Coins, EitherCoinOrIAP }
 
-public enum Vehicles { RWDCar = 0, Hoverboard, Bike, Tank, PumpkinKart, FaceBookThumb, TubeBuggy, MonsterTruck }
+public enum Vehicles { RWDCar, Hoverboard, Bike, Tank, PumpkinKart, FaceBookThumb, TubeBuggy, MonsterTruck }
 
 namespace SDD.Events
 {
     public enum buildType { Normal, RWD, normalFree, HoverBord, SuperBike, Tank, GOOGLE, Mobile }
 }
 
-public enum WeaponType { PROJECTILE = 0, MINE, NONE }
+public enum WeaponType { PROJECTILE, MINE, NONE }
 
 public enum CoinType { Gold, Silver, Bronze }
 
@@ -24,7 +24,7 @@ public enum racetype { Endurance, Race, BattleMode }
 
 public enum MenuState { Landing, Lobby, Single, Garage, Customise, Shop, Options, Achievement, SinglePlayerIngame, MultiplayerIngame, SinglePlayerResults, MultiplayerResults }
 
-public enum ReconnectionState { None = 0, QuickPlay, Lobby, QuickPlayLobby }
+public enum ReconnectionState { None, QuickPlay, Lobby, QuickPlayLobby }
 
 public enum SoloGameMode { TestMode, Bowling }
 

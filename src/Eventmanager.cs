@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine.Events;
 
-/// <summary>
-/// Named events: TriggerEvent calls every listener started under that name.
-/// </summary>
+// Named events: TriggerEvent calls every listener started under that name.
 public static class Eventmanager
 {
     static Dictionary<string, UnityAction> events = new Dictionary<string, UnityAction>();

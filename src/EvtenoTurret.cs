@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The tank's turret: each shot launches a shell from the muzzle.
-/// </summary>
+// The tank's turret: each shot launches a shell from the muzzle.
 public class EvtenoTurret : MonoBehaviour {
 	public GameObject shell;
 	public Transform muzzle;

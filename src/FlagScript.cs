@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// The flag of the flag mode. The car that touches it carries it, and its carrier scores a point for
-/// every second held.
-/// </summary>
+// The flag of the flag mode. The car that touches it carries it, and its carrier scores a point for
+// every second held.
 public class FlagScript : Photon.MonoBehaviour {
 	public float carryHeight = 3;
 

@@ -1,14 +1,3 @@
-using UnityEngine;
-
-public class GooglePlayMenu : MonoBehaviour
+public class GooglePlayMenu : MenuPanel
 {
-    public void Open()
-    {
-        gameObject.SetActive(true);
-    }
-
-    public void Close()
-    {
-        gameObject.SetActive(false);
-    }
 }

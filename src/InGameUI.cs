@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// The in-game HUD: mode name, time, scores, messages and the pause and score menus.
-/// </summary>
+// The in-game HUD: mode name, time, scores, messages and the pause and score menus.
 public class InGameUI : MonoBehaviour
 {
     public UIControler UIControl;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The map scene's setup: spawn points, coin area, king zones and the objects only used online.
-/// </summary>
+// The map scene's setup: spawn points, coin area, king zones and the objects only used online.
 public class MapController : MonoBehaviour {
 	public MapSelection thisMap;
 	public int spawningCoins = 18;

@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Holds the Notification popup and passes its Open calls on. Notification.Close ends in
-/// MainUIControler.CloseNote, which calls Close here again; by then the popup is hidden, so Close
-/// shows the next queued achievement instead of closing twice, on the next frame, as a button
-/// (FullButtonEvent) may still close the popup after its callback closed it.
-/// </summary>
+// Holds the Notification popup and passes its Open calls on. Notification.Close comes back to Close
+// here once the popup is hidden; Close then shows the next queued achievement a frame later, as a
+// button (FullButtonEvent) may still close the popup after its callback closed it.
 public class NotificationPannel : MonoBehaviour
 {
     [SerializeField]
@@ -16,9 +13,7 @@ public class NotificationPannel : MonoBehaviour
     [SerializeField]
     private GameObject PreviewCam;
 
-    [HideInInspector]
     public bool reconnecting;
-    [HideInInspector]
     public ReconnectionState recState;
 
     private Queue<Achievement> Achievements = new Queue<Achievement>();

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Prices, ownership and colours of the cars, by car name.
-/// </summary>
+// Prices, ownership and colours of the cars, by car name.
 public class OnlineVehicleManager : MonoBehaviour
 {
     public static OnlineVehicleManager Instance;

@@ -1,14 +1,3 @@
-using UnityEngine;
-
-public class OptionsMenu : MonoBehaviour
+public class OptionsMenu : MenuPanel
 {
-    public void Open()
-    {
-        gameObject.SetActive(true);
-    }
-
-    public void Close()
-    {
-        gameObject.SetActive(false);
-    }
 }

@@ -1,10 +1,8 @@
 using UnityEngine;
 using SDD.Events;
 
-/// <summary>
-/// A paint slot on the customise screen (basic, silver or gold); a tap buys it or, once owned,
-/// equips it through the owner.
-/// </summary>
+// A paint slot on the customise screen (basic, silver or gold); a tap buys it or, once owned,
+// equips it through the owner.
 public class PaintScript : MonoBehaviour
 {
     [SerializeField]
@@ -56,11 +54,9 @@ public class PaintScript : MonoBehaviour
     //Basic paint costs the 100 credits OpenPaintPurchase shows
     void BuyBasic()
     {
-        if (!Unibiller.DebitBalance("Credits", 100))
-        {
-            MainUIControler.Instance.OpenPurchaseErrorCoin(100 - (int)CurrencyManager.Instance.CheckBalance(), "BasicPaint");
+        if (!PurchaseManager.Instance.CanPay(100, "BasicPaint"))
             return;
-        }
+        Unibiller.DebitBalance("Credits", 100);
         SaveGameHandler.instance.GetCar().basicPaint = 1;
         SaveGameHandler.instance.SaveLocal(false);
         MainUIControler.Instance.OpenPurchaseSuccess("BasicPaint", "Pick any colour for your vehicle");

@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// Connects to the game server at start and reports the connection to the menus. A refresh drops
-/// the connection and makes it again.
-/// </summary>
+// Connects to the game server at start and reports the connection to the menus. A refresh drops
+// the connection and makes it again.
 public class PhotonConnection : MonoBehaviour {
 	public static PhotonConnection Instance;
 

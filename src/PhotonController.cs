@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// Lives on the matchmaker's PhotonControl object, switched on in a room. It spawns the local car
-/// whenever a map loads and hands it to the controls and the HUD.
-/// </summary>
+// Lives on the matchmaker's PhotonControl object, switched on in a room. It spawns the local car
+// whenever a map loads and hands it to the controls and the HUD.
 public class PhotonController : MonoBehaviour {
 	// Found through the matchmaker, since the object stays off until the first room.
 	public static PhotonController Instance {

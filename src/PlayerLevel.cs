@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Experience and level: a level takes 100 XP per level reached (level 3 needs 300 to pass).
-/// </summary>
+// Experience and level: a level takes 100 XP per level reached (level 3 needs 300 to pass).
 public class PlayerLevel : MonoBehaviour
 {
     public static PlayerLevel Instance;

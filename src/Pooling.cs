@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// A set of copies of one prefab, made up front and reused. When every copy is in use the pool
-/// grows if it may, otherwise the copy handed out longest ago is taken back.
-/// </summary>
+// A set of copies of one prefab, made up front and reused. When every copy is in use the pool
+// grows if it may, otherwise the copy handed out longest ago is taken back.
 public class Pooling
 {
     List<GameObject> pool = new List<GameObject>();

@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// Sends the local car's place to the other players. While the car rides a moving platform it is
-/// parented there, so the world position is sent instead of the local one.
-/// </summary>
+// Sends the local car's place to the other players. While the car rides a moving platform it is
+// parented there, so the world position is sent instead of the local one.
 public class PositionTracker : Photon.MonoBehaviour {
 	public static PositionTracker Instance;
 

@@ -1,10 +1,8 @@
 using UnityEngine;
 
-/// <summary>
-/// A pooled weapon: equipped it rides on the front (a shot) or back (a mine) of the local car. A
-/// fired shot flies forward and a mine stays put; a hit on another car scores for the owner, and a
-/// spent weapon hides itself and asks its owner's mode to take it back.
-/// </summary>
+// A pooled weapon: equipped it rides on the front (a shot) or back (a mine) of the local car. A
+// fired shot flies forward and a mine stays put; a hit on another car scores for the owner, and a
+// spent weapon hides itself and asks its owner's mode to take it back.
 public class ProjectileWeapon : MonoBehaviour {
 	public bool equipped;
 	public bool ShootForward = true;

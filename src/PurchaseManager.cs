@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Buys cars and patterns with coins, and cars and chrome or gold paint through the store.
-/// </summary>
+// Buys cars and patterns with coins, and cars and chrome or gold paint through the store.
 public class PurchaseManager : MonoBehaviour
 {
     public static PurchaseManager Instance;
@@ -56,7 +54,7 @@ public class PurchaseManager : MonoBehaviour
         }
     }
 
-    bool CanPay(int price, string name)
+    public bool CanPay(int price, string name)
     {
         int missing = price - (int)CurrencyManager.Instance.CheckBalance();
         if (missing > 0)

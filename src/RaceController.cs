@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// A map with checkpoints. The local car reaching the next checkpoint scores a point (not in a race)
-/// and the arrow moves on. Endurance and battle laps go round; a race ends at the last checkpoint.
-/// </summary>
+// A map with checkpoints. The local car reaching the next checkpoint scores a point (not in a race)
+// and the arrow moves on. Endurance and battle laps go round; a race ends at the last checkpoint.
 public class RaceController : MapController {
 	public float _enduranceTimeLimit = 300;
 	public Transform[] CheckPoints;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class ResultsScreen : MonoBehaviour
+public class ResultsScreen : MenuPanel
 {
     [SerializeField]
     private UILabel Title;
@@ -19,11 +19,6 @@ public class ResultsScreen : MonoBehaviour
 
     private BaseMode Mode;
 
-    public void Close()
-    {
-        gameObject.SetActive(false);
-    }
-
     public void FinishSoloMode(SoloGameMode soloGameMode, string ModeName, string finaltext, bool showScoreButton)
     {
         Title.text = ModeName;
@@ -34,10 +29,8 @@ public class ResultsScreen : MonoBehaviour
         gameObject.SetActive(true);
     }
 
-    /// <summary>
-    /// In infection mode postiion carries the winning side (below 0: the zombies) and coins the flat
-    /// bonus, as ResultsManager passes them.
-    /// </summary>
+    // In infection mode postiion carries the winning side (below 0: the zombies) and coins the flat
+    // bonus, as ResultsManager passes them.
     public void OpenMultiPlayerResultsScreen(BaseMode gameMode, int postiion, int coins, int Bonus, PlayerState playerState)
     {
         Mode = gameMode;

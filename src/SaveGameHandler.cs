@@ -3,21 +3,10 @@ using System.IO;
 using System.Runtime.Serialization;
 using UnityEngine;
 
-/// <summary>
-/// Holds the one SaveGame, kept as a file in Application.persistentDataPath.
-/// </summary>
+// Holds the one SaveGame, kept as a file in Application.persistentDataPath.
 public class SaveGameHandler
 {
-	static SaveGameHandler _instance;
-	public static SaveGameHandler instance
-	{
-		get
-		{
-			if (_instance == null)
-				_instance = new SaveGameHandler();
-			return _instance;
-		}
-	}
+	public static readonly SaveGameHandler instance = new SaveGameHandler();
 
 	public SaveGame data = new SaveGame();
 	DataContractSerializer serializer = new DataContractSerializer(typeof(SaveGame));
@@ -26,9 +15,7 @@ public class SaveGameHandler
 
 	Car MainCar { get { return ControlScript.Instance.carData.GetCarFromEnum(ControlScript.Instance.MainVehicle()); } }
 
-	/// <summary>
-	/// Reads the file again on every call; with no file a new save starts on the build's main car.
-	/// </summary>
+	// Reads the file again on every call; with no file a new save starts on the build's main car.
 	public void LoadData()
 	{
 		if (File.Exists(FilePath))
@@ -45,9 +32,7 @@ public class SaveGameHandler
 		data._lastLoginDate = DateTime.Now.ToString();
 	}
 
-	/// <summary>
-	/// With refresh the open menu is refreshed too; callers that refresh it themselves pass false.
-	/// </summary>
+	// With refresh the open menu is refreshed too; callers that refresh it themselves pass false.
 	public void SaveLocal(bool refresh = true)
 	{
 		Directory.CreateDirectory(Application.persistentDataPath);
@@ -67,9 +52,7 @@ public class SaveGameHandler
 		return GetCar(ControlScript.Instance.carData.GetCarFromEnum(vehicle).GetSaveName);
 	}
 
-	/// <summary>
-	/// A car with no record gets one, with every pattern unbought; only the build's main car starts unlocked.
-	/// </summary>
+	// A car with no record gets one, with every pattern unbought; only the build's main car starts unlocked.
 	public CarInfo GetCar(string saveName)
 	{
 		int index = data.CheckCarExists(saveName);
@@ -151,9 +134,6 @@ public class SaveGameHandler
 		data._scoreData.IncrementScore(key, value, ascending, upload);
 	}
 
-	/// <summary>
-	/// Keeps the better of the stored and the new value: the higher one when ascending.
-	/// </summary>
 	public void SetScore(string key, int value, bool ascending, bool upload = true)
 	{
 		int stored = data._scoreData.GetScore(key);

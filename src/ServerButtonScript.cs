@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// One entry of the lobby's room list: a room to join, host a new one, back, or not connected.
-/// </summary>
+// One entry of the lobby's room list: a room to join, host a new one, back, or not connected.
 public class ServerButtonScript : MonoBehaviour
 {
     [SerializeField]

@@ -1,25 +1,18 @@
 using UnityEngine;
 
-/// <summary>
-/// The store: each Items id is a store item whose price shows in the PriceLabels entry at the same
-/// index.
-/// </summary>
-public class ShopControler : MonoBehaviour
+// The store: each Items id is a store item whose price shows in the PriceLabels entry at the same
+// index.
+public class ShopControler : MenuPanel
 {
     [SerializeField]
     private string[] Items;
     [SerializeField]
     private UILabel[] PriceLabels;
 
-    public void Open()
+    public override void Open()
     {
-        gameObject.SetActive(true);
+        base.Open();
         Refresh();
-    }
-
-    public void Close()
-    {
-        gameObject.SetActive(false);
     }
 
     public void Refresh()

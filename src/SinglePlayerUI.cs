@@ -1,19 +1,9 @@
 using UnityEngine;
 
-public class SinglePlayerUI : MonoBehaviour
+public class SinglePlayerUI : MenuPanel
 {
     // The SP car of the solo run whose map is loading; -1: none.
     int car = -1;
-
-    public void Open()
-    {
-        gameObject.SetActive(true);
-    }
-
-    public void Close()
-    {
-        gameObject.SetActive(false);
-    }
 
     // A solo run: the map loads, then the chosen SP car spawns on it, the solo HUD opens and the run starts.
     public void Play(int soloCar, MapSelection map, SoloGameMode mode)

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Plays clips from Resources by name; music loops on one source that survives scene loads.
-/// </summary>
+// Plays clips from Resources by name; music loops on one source that survives scene loads.
 public static class SoundManager
 {
     static AudioSource music;

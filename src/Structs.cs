@@ -393,8 +393,4 @@ public class Achievement
 public interface IVehicleModeInfo
 {
 	void ModeSetup();
-	void ResetMode();
-	void BeginMode();
-	void UpdateMode();
-	void EndMode();
 }

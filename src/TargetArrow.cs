@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// Points the arrow at the current target, in the near colour while the target is within
-/// farDistance and in the far colour beyond it.
-/// </summary>
+// Points the arrow at the current target, in the near colour while the target is within
+// farDistance and in the far colour beyond it.
 public class TargetArrow : MonoBehaviour {
 	public static TargetArrow Instance;
 

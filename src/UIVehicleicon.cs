@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The 3D preview of one vehicle in the menus. Body is the renderer that takes the paint.
-/// </summary>
+// The 3D preview of one vehicle in the menus. Body is the renderer that takes the paint.
 public class UIVehicleicon : MonoBehaviour
 {
     public Vehicles getthisVehicle;
@@ -27,9 +25,6 @@ public class UIVehicleicon : MonoBehaviour
             setCar();
     }
 
-    /// <summary>
-    /// worldPositionStays true keeps the icon where it is in the world, as Transform.SetParent does.
-    /// </summary>
     public void SetParent(Transform parent, bool worldPositionStays)
     {
         transform.SetParent(parent, worldPositionStays);

@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// Shows one of the car's stats (1 to 6): Stat names the CarInfo field (topSpeed, acceleration,
-/// brakes or handling).
-/// </summary>
+// Shows one of the car's stats (1 to 6): Stat names the CarInfo field (topSpeed, acceleration,
+// brakes or handling).
 public class UpgradeButtons : MonoBehaviour
 {
     [SerializeField]

@@ -1,18 +1,14 @@
 using UnityEngine;
 
-/// <summary>
-/// The car root: the held pedal and steering inputs, boost settings and the stunt score. In stunt
-/// mode time in the air with no wheel grounded builds tempScore, landing banks it into score and a
-/// crash loses it.
-/// </summary>
+// The car root: the held pedal and steering inputs, boost settings and the stunt score. In stunt
+// mode time in the air with no wheel grounded builds tempScore, landing banks it into score and a
+// crash loses it.
 public class VehicleParent : MonoBehaviour {
 	public Vehicles getthisVehicle;
 	public bool autoShift = true;
 	public int boostType;
 	public float boostBurnRate = 1;
 	public float boostPower = 1;
-	public float enginePower = 15;
-	public float turnSpeed = 90;
 
 	[System.NonSerialized] public bool crashing;
 	// Held by the touch controls until released.
@@ -37,30 +33,25 @@ public class VehicleParent : MonoBehaviour {
 
 	public void setStuntMode(bool on) {
 		stuntMode = on;
-		score = tempScore = airTime = 0;
+		score = 0;
+		EndJump();
+	}
+
+	void EndJump() {
+		tempScore = airTime = 0;
 		tempScoreMultiplier = 1;
 	}
 
 	void FixedUpdate() {
-		bool grounded = false;
-		foreach (WheelCollider wheel in wheels)
-			grounded |= wheel.isGrounded;
-
-		if (grounded) {
-			float drive = (gasPedal ? 1 : 0) - (brakePedal ? 1 : 0);
-			if (boostPedal)
-				drive += boostPower;
-			rigidbody.AddForce(transform.forward * drive * enginePower * rigidbody.mass);
-			transform.Rotate(0, ((rightPedal ? 1 : 0) - (leftPedal ? 1 : 0)) * turnSpeed * Time.deltaTime, 0);
-		}
-
 		if (crashing) {
 			crashing = false;
-			tempScore = airTime = 0;
-			tempScoreMultiplier = 1;
+			EndJump();
 		}
 		if (!stuntMode)
 			return;
+		bool grounded = false;
+		foreach (WheelCollider wheel in wheels)
+			grounded |= wheel.isGrounded;
 		if (!grounded) {
 			// Every whole second in the air raises the multiplier by one.
 			airTime += Time.deltaTime;
@@ -69,8 +60,7 @@ public class VehicleParent : MonoBehaviour {
 		}
 		else if (tempScore > 0) {
 			score += tempScore;
-			tempScore = airTime = 0;
-			tempScoreMultiplier = 1;
+			EndJump();
 		}
 	}
 }

@@ -1,9 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// A weapon pickup on a race map: the local car's touch raises "equippedBall", "equippedMine" or
-/// "equippedNothing" + the local player's ID, which the race battle mode listens to.
-/// </summary>
+// A weapon pickup on a race map: the local car's touch raises "equippedBall", "equippedMine" or
+// "equippedNothing" + the local player's ID, which the race battle mode listens to.
 public class WeaponPickup : MonoBehaviour {
 	static readonly string[] Events = { "equippedBall", "equippedMine", "equippedNothing" };
 

@@ -1,11 +1,9 @@
 using UnityEngine;
 using ExitGames.Client.Photon;
 
-/// <summary>
-/// On each car's PhotonCollider, which only our own car turns on in an infection round. Touching
-/// another car's PhotonCollider is one side's report of the contact: our zombie sends the hit test
-/// to the survivor's client; as a survivor we log it, and the second report within 1.5 s tags us.
-/// </summary>
+// On each car's PhotonCollider, which only our own car turns on in an infection round. Touching
+// another car's PhotonCollider is one side's report of the contact: our zombie sends the hit test
+// to the survivor's client; as a survivor we log it, and the second report within 1.5 s tags us.
 public class ZombieHitSensor : MonoBehaviour {
 	void OnTriggerEnter(Collider other) {
 		VehicleInfectionScript ours = transform.parent.GetComponent<VehicleInfectionScript>();

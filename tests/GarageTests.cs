@@ -5,7 +5,6 @@ using UnityEngine;
 public class GarageTests
 {
     static string Icon(string slot, string label) { return TestGame.Label("GaragePanel/View/Grid/" + slot + "/" + label); }
-    static string Note(string label) { return TestGame.Label("Notification/" + label); }
     static CarInfo Car(Vehicles v) { return SaveGameHandler.instance.GetCar(v); }
     static Hashtable Published { get { return PhotonNetwork.player.customProperties; } }
 
@@ -61,7 +60,7 @@ public class GarageTests
         Player player = Garage(3000);
         player.Do("tap 001 ButtonPresed", "tap Notification LeftButtonEvent", "wait 1");
 
-        Assert.Equal("You now own Hoverboard", Note("Subtitle"));
+        Assert.Equal("You now own Hoverboard", TestGame.Note("Subtitle"));
         Assert.Equal("Coins: 500", TestGame.Label("LevelAndCreddits/Coins"));
         Assert.True(Car(Vehicles.Hoverboard).unlocked);
         Assert.Equal("Equipped", Icon("001", "OwnedLabel"));
@@ -83,7 +82,7 @@ public class GarageTests
     {
         Player player = Garage(100);
         player.Do("tap 003 ButtonPresed", "tap Notification LeftButtonEvent");
-        Assert.Equal("You need 4900 more credits to unlock the Tank", Note("MainBody"));
+        Assert.Equal("You need 4900 more credits to unlock the Tank", TestGame.Note("MainBody"));
         player.Do("tap Notification LeftButtonEvent");
         Assert.Equal(MenuState.Shop, MainUIControler.Instance.GetState());
         Assert.False(Car(Vehicles.Tank).unlocked);
@@ -91,12 +90,12 @@ public class GarageTests
         player.Do("tap UIRoot GoToGarage", "wait 1", "tap 005 ButtonPresed", "tap Notification LeftButtonEvent");
         Assert.True(TestGame.Printed(ControlScript.moreGamesLink));
         player.Do("tap Notification Close", "tap 007 ButtonPresed", "tap Notification RightButtonEvent", "wait 1");
-        Assert.Equal("Purchase of Monster Truck failed", Note("Subtitle"));
+        Assert.Equal("Purchase of Monster Truck failed", TestGame.Note("Subtitle"));
         Assert.False(Car(Vehicles.MonsterTruck).unlocked);
 
         Unibiller.StorePays = true;
         player.Do("tap Notification FullButtonEvent", "tap 007 ButtonPresed", "tap Notification RightButtonEvent", "wait 1");
-        Assert.Equal("You now own Monster Truck", Note("Subtitle"));
+        Assert.Equal("You now own Monster Truck", TestGame.Note("Subtitle"));
         Assert.True(Car(Vehicles.MonsterTruck).unlocked);
         Assert.Equal(7, SaveGameHandler.instance.GetEquippedVehicle());
         Assert.Equal("Coins: 100", TestGame.Label("LevelAndCreddits/Coins"));
@@ -121,7 +120,7 @@ public class GarageTests
         Assert.Equal("OWNED", TestGame.Label("PaintArea/gold/Label"));
         Assert.Equal(PaintType.basic, Car(Vehicles.RWDCar).PaintType);
         player.Do("tap silver OnClick", "tap Notification LeftButtonEvent");
-        Assert.Equal("You need 200 more credits to unlock the Silver", Note("MainBody"));
+        Assert.Equal("You need 200 more credits to unlock the Silver", TestGame.Note("MainBody"));
         TestGame.NoException();
     }
 

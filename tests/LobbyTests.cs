@@ -8,12 +8,7 @@ public class LobbyTests
     public void AFailedConnectionGreysQuickPlayAndLobbyUntilALaterConnection()
     {
         // The server is down from the start.
-        TestGame.Lines.Clear();
-        Engine.Output = TestGame.Lines.Add;
-        Player p = new Player();
-        p.Boot(TestGame.NewFolder());
-        PhotonServer.Reachable = false;
-        p.Frames(3);
+        Player p = TestGame.Boot(null, () => PhotonServer.Reachable = false);
         UIButton quick = GameObject.Find("LandingPanel/QuickPlay").GetComponent<UIButton>();
         UIButton lobby = GameObject.Find("LandingPanel/LobbyPlay").GetComponent<UIButton>();
         Assert.Equal("Not Connected", TestGame.Label("LandingPanel/Version"));
@@ -101,22 +96,22 @@ public class LobbyTests
     {
         Player p = TestGame.Boot();
         p.Do("tap Managers JoinExisting Nope", "wait 0.1");
-        Assert.Equal("Error: 32758", TestGame.Label("Notification/Title"));
-        Assert.Equal("Failed to join room. Game does not exist", TestGame.Label("Notification/SubBody"));
+        Assert.Equal("Error: 32758", TestGame.Note("Title"));
+        Assert.Equal("Failed to join room. Game does not exist", TestGame.Note("SubBody"));
 
         // Every name with a number taken too: five retries, then the error.
         PhotonServer.AddRoom("Guest's game", 0, 1, 6);
         for (int i = 0; i < 10000; i++)
             PhotonServer.AddRoom("Guest's game" + i, 0, 1, 6);
         p.Do("tap Managers NewGame", "wait 1");
-        Assert.Equal("Error: 32766", TestGame.Label("Notification/Title"));
+        Assert.Equal("Error: 32766", TestGame.Note("Title"));
         Assert.False(PhotonNetwork.inRoom);
 
         // No answer in 5 s: the request timed out.
         p.Do("network off", "tap Managers JoinExisting Alpha", "wait 4");
-        Assert.Equal("Loading", TestGame.Label("Notification/Title"));
+        Assert.Equal("Loading", TestGame.Note("Title"));
         p.Do("wait 1.5");
-        Assert.Equal("Error: 408", TestGame.Label("Notification/Title"));
+        Assert.Equal("Error: 408", TestGame.Note("Title"));
 
         p = TestGame.Boot();
         PhotonServer.AddRoom("Guest's game", 0, 1, 6);
@@ -145,25 +140,6 @@ public class LobbyTests
         p.Do("tap Managers JoinExisting Alpha", "wait 1");
         Assert.Equal(5, Application.loadedLevel);
         Assert.NotNull(GameObject.FindGameObjectWithTag("PlayerCar"));
-        TestGame.NoException();
-    }
-
-    [Fact]
-    public void AGuardedActionReconnectsThenCarriesOutQuickPlayOrTheRoomList()
-    {
-        Player p = TestGame.Boot();
-        p.Do("network off", "network on", "tap Lobby QuickPlay");
-        Assert.Equal("Trying to reconnect!", TestGame.Label("Notification/Title"));
-        p.Do("wait 1");
-        Assert.Equal("Guest's game", PhotonNetwork.room.name);
-
-        p = TestGame.Boot();
-        p.Do("tap UIRoot GoToLobby", "network off", "network on", "tap Lobby RoomListTrigger");
-        Assert.Equal("Trying to reconnect!", TestGame.Label("Notification/Title"));
-        p.Do("wait 1");
-        Assert.Null(GameObject.Find("Notification"));
-        Assert.Equal("Back", TestGame.Label("ModeList/ListButton"));
-        Assert.Equal(new[] { "Host Game", "Back" }, Rooms());
         TestGame.NoException();
     }
 

@@ -12,8 +12,6 @@ public class MenuTests
             Assert.True((GameObject.Find(panel) != null) == Array.IndexOf(open, panel) >= 0, panel);
     }
 
-    static string Note(string label) => TestGame.Label("Notification/" + label);
-
     static bool NoteOpen => GameObject.Find("Notification") != null;
 
     [Fact]
@@ -54,7 +52,7 @@ public class MenuTests
         player.Do("key escape");
         Shows("LandingPanel");
         player.Do("key escape");
-        Assert.Equal("Do you want to quit?", Note("MainBody"));
+        Assert.Equal("Do you want to quit?", TestGame.Note("MainBody"));
         // A popup takes the key: it closes, the screen stays.
         player.Do("key escape");
         Assert.False(NoteOpen);
@@ -87,27 +85,27 @@ public class MenuTests
     {
         Player player = TestGame.Boot();
         player.Do("tap UIRoot OpenError Oops Try_again");
-        Assert.Equal("Oops", Note("Title"));
-        Assert.Equal("Try_again", Note("SubBody"));
+        Assert.Equal("Oops", TestGame.Note("Title"));
+        Assert.Equal("Try_again", TestGame.Note("SubBody"));
         player.Do("tap Notification FullButtonEvent");
         Assert.False(NoteOpen);
         player.Do("tap UIRoot SetLoading true Joining");
-        Assert.Equal("Loading", Note("Title"));
+        Assert.Equal("Loading", TestGame.Note("Title"));
         Assert.NotNull(GameObject.Find("Notification/LoadingIcon"));
         Assert.Null(GameObject.Find("Notification/CloseButton"));
         player.Do("tap UIRoot SetLoading false");
         Assert.False(NoteOpen);
         player.Do("tap UIRoot ShowPushNote Hello true 50");
-        Assert.Equal("Hello", Note("MainBody"));
-        Assert.Equal("50", Note("SubBody"));
+        Assert.Equal("Hello", TestGame.Note("MainBody"));
+        Assert.Equal("50", TestGame.Note("SubBody"));
         Assert.NotNull(GameObject.Find("Prfablocation/CoinModel(Clone)"));
         player.Do("tap UIRoot OpenDailyLogin 100 2 150");
-        Assert.Equal(" Day 2 Reward: 100 cr", Note("MainBody"));
-        Assert.Equal(" Come back tomorrow for 150 credits!", Note("SubBody"));
+        Assert.Equal(" Day 2 Reward: 100 cr", TestGame.Note("MainBody"));
+        Assert.Equal(" Come back tomorrow for 150 credits!", TestGame.Note("SubBody"));
         player.Do("tap UIRoot OpenDailyLogin 500 0 0");
-        Assert.Equal("Final Day  Reward: 500 cr", Note("MainBody"));
+        Assert.Equal("Final Day  Reward: 500 cr", TestGame.Note("MainBody"));
         player.Do("tap UIRoot OpenHourLogin 25");
-        Assert.Equal(" Come back in an hour for another 25 credits!", Note("SubBody"));
+        Assert.Equal(" Come back in an hour for another 25 credits!", TestGame.Note("SubBody"));
         player.Do("tap Notification Close");
 
         int ran = 0;
@@ -115,7 +113,7 @@ public class MenuTests
         player.Do("tap Notification RightButtonEvent");
         Assert.Equal(0, ran);
         MainUIControler.Instance.OpenConformation("Reset?", () => ran++);
-        Assert.Equal("Are you sure", Note("Title"));
+        Assert.Equal("Are you sure", TestGame.Note("Title"));
         player.Do("tap Notification LeftButtonEvent");
         Assert.Equal(1, ran);
         TestGame.NoException();
@@ -127,7 +125,7 @@ public class MenuTests
         Player player = TestGame.Boot();
         // Quick play while the connection is down: the reconnect joins a game.
         player.Do("tap ControlScript RefreshServer", "tap Lobby QuickPlay");
-        Assert.Equal("Trying to reconnect!", Note("Title"));
+        Assert.Equal("Trying to reconnect!", TestGame.Note("Title"));
         player.Do("wait 1");
         Assert.True(PhotonNetwork.inRoom);
         Assert.False(NoteOpen);
@@ -155,9 +153,9 @@ public class MenuTests
     {
         Player player = TestGame.Boot();
         player.Do("tap ControlScript GiveEXP 100");
-        Assert.Equal("LEVEL UP!", Note("Title"));
+        Assert.Equal("LEVEL UP!", TestGame.Note("Title"));
         player.Do("tap Notification LeftButtonEvent");
-        Assert.Equal("Rate Us", Note("Title"));
+        Assert.Equal("Rate Us", TestGame.Note("Title"));
         player.Do("tap Notification RightButtonEvent");
         Assert.Equal(2, PlayerPrefs.GetInt("RateUsReminder"));
         player.Do("tap ControlScript GiveEXP 200", "tap Notification LeftButtonEvent", "tap Notification LeftButtonEvent");
@@ -176,11 +174,11 @@ public class MenuTests
     {
         Player player = TestGame.Boot();
         player.Do("tap UIRoot OpenError A B", "tap ControlScript HitTrigger FirstWin", "tap ControlScript HitTrigger Podium");
-        Assert.Equal("A", Note("Title"));
+        Assert.Equal("A", TestGame.Note("Title"));
         player.Do("key escape");
-        Assert.Equal("Achievement Unlocked!\nFirstWin", Note("MainBody"));
+        Assert.Equal("Achievement Unlocked!\nFirstWin", TestGame.Note("MainBody"));
         player.Do("tap Notification FullButtonEvent");
-        Assert.Equal("Achievement Unlocked!\nPodium", Note("MainBody"));
+        Assert.Equal("Achievement Unlocked!\nPodium", TestGame.Note("MainBody"));
         player.Do("key escape");
         Assert.False(NoteOpen);
         Assert.Equal(MenuState.Landing, MainUIControler.Instance.GetState());
@@ -234,7 +232,7 @@ public class MenuTests
         // Not connected: an empty name is kept until the next start names the player Guest.
         player = TestGame.Boot(folder);
         player.Do("tap UIRoot GoToShop", "tap UIRoot OpenFirstLogin true", "tap ControlScript RefreshServer", "type PlayerName", "tap FirstTimeMenu GotoQuick");
-        Assert.Equal("Not Connected", Note("Title"));
+        Assert.Equal("Not Connected", TestGame.Note("Title"));
         Shows("LandingPanel");
         Assert.Equal(" [LV1]", TestGame.Label("NameAndLevel"));
         TestGame.Boot(folder);

@@ -7,8 +7,7 @@ public class ModeTests
     // Quick play in MODE with the given remote players; the round starts after the count down.
     static Player Round(ModeType mode, params string[] others)
     {
-        Player player = TestGame.Boot();
-        player.Do("tap Managers ChangeServerMode " + mode, "tap Lobby QuickPlay", "wait 3");
+        Player player = TestGame.QuickPlay(mode);
         foreach (string name in others)
             player.Do("join " + name, "remote " + name + " state Survivor");
         player.Do("wait 12");

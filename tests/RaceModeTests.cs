@@ -9,9 +9,7 @@ public class RaceModeTests
     // Quick play in that mode; Bob joins and the round starts after the ten second count down.
     static Player Play(ModeType mode)
     {
-        Player player = TestGame.Boot();
-        player.Do("tap Managers ChangeServerMode " + mode, "tap Lobby QuickPlay", "wait 3", "join Bob", "wait 12");
-        return player;
+        return TestGame.QuickPlay(mode, "join Bob", "wait 12");
     }
 
     static Transform[] CheckPoints { get { return ((RaceController)RandomMatchmaker.Instance.gameMap).CheckPoints; } }

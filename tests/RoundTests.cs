@@ -11,10 +11,9 @@ public class RoundTests
     }
 
     // The master's room (King of the Hill by default); Bob (level 3) joins and the round starts after the count down.
-    static Player Round(string mode = "KingOfHill")
+    static Player Round(ModeType mode = ModeType.KingOfHill)
     {
-        Player p = TestGame.Boot();
-        p.Do("tap Managers ChangeServerMode " + mode, "tap Lobby QuickPlay", "wait 3", "join Bob", "remote Bob playerLevel 3", "wait 11");
+        Player p = TestGame.QuickPlay(mode, "join Bob", "remote Bob playerLevel 3", "wait 11");
         Assert.True(M.gameMode.ModeActive);
         return p;
     }
@@ -24,8 +23,7 @@ public class RoundTests
     [Fact]
     public void AJoinAnnouncesTheLobbyModeOnTheNextMapAndStartsItTenSecondsLater()
     {
-        Player p = TestGame.Boot();
-        p.Do("tap Managers ChangeServerMode KingOfHill", "tap Lobby QuickPlay", "wait 3");
+        Player p = TestGame.QuickPlay(ModeType.KingOfHill);
         int freeRoamMap = Application.loadedLevel;
         p.Do("join Bob", "wait 1");
         Assert.Equal("King of the Hill", Ui("GameUI/ModeLabel"));
@@ -111,7 +109,7 @@ public class RoundTests
     [Fact]
     public void EachRaceOfARoomIsWonAfresh()
     {
-        Player p = Round("RaceMode");
+        Player p = Round(ModeType.RaceMode);
         for (int race = 0; race < 2; race++)
         {
             foreach (Transform point in ((RaceController)M.gameMap).CheckPoints)

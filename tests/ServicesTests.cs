@@ -3,18 +3,6 @@ using UnityEngine;
 
 public class ServicesTests
 {
-    // Boots as TestGame.Boot does, with a scene setting changed before the scripts' Start.
-    static Player BootWith(Action<ControlScript> setting, string folder = null)
-    {
-        TestGame.Lines.Clear();
-        Engine.Output = TestGame.Lines.Add;
-        Player player = new Player();
-        player.Boot(folder ?? TestGame.NewFolder());
-        setting(ControlScript.Instance);
-        player.Frames(3);
-        return player;
-    }
-
     static int Count(string text)
     {
         return TestGame.Lines.FindAll(l => l.Contains(text)).Count;
@@ -69,12 +57,12 @@ public class ServicesTests
         string folder = TestGame.NewFolder();
         Player player = TestGame.Boot(folder);
         player.Do("tap UIRoot GoToShop", "tap UIRoot/Shop Buy UnlockedPremiumVersion", "wait 1");
-        Assert.Equal("In-app purchase Failed", TestGame.Label("Notification/Title"));
+        Assert.Equal("In-app purchase Failed", TestGame.Note("Title"));
         Assert.False(ControlScript.Instance.IsPremium);
 
         Unibiller.StorePays = true;
         player.Do("tap UIRoot/Shop Buy UnlockedPremiumVersion", "wait 1");
-        Assert.Equal("Congratulations", TestGame.Label("Notification/Title"));
+        Assert.Equal("Congratulations", TestGame.Note("Title"));
         Assert.True(ControlScript.Instance.IsPremium);
         player.Do("tap Lobby QuickPlay", "wait 3");
         TestGame.Lines.Clear();
@@ -154,7 +142,7 @@ public class ServicesTests
     [Fact]
     public void AmazonBuildHidesGooglePlayAndEveryEntryReturnsEarly()
     {
-        Player player = BootWith(c => c.amazonVersion = true);
+        Player player = TestGame.Boot(null, () => ControlScript.Instance.amazonVersion = true);
         Assert.Equal("Disabled", PlayerPrefs.GetString("Notifications"));
         Assert.False(TestGame.Printed("OneSignal tag"));
         player.Do("tap ControlScript MoreGamesMainMenu");
@@ -179,7 +167,7 @@ public class ServicesTests
         Assert.Equal(new[] { "OneSignal tag: Notifications = Enabled" }, TestGame.Lines.FindAll(l => l.StartsWith("OneSignal")));
         Assert.Equal("Enabled", PlayerPrefs.GetString("Notifications"));
 
-        BootWith(c => c.TestNotifications = true, folder);
+        TestGame.Boot(folder, () => ControlScript.Instance.TestNotifications = true);
         Assert.Equal(new[] { "OneSignal tag: Testing2 = True", "OneSignal tag: UITest = FU" }, TestGame.Lines.FindAll(l => l.StartsWith("OneSignal")));
         TestGame.NoException();
     }
@@ -210,8 +198,8 @@ public class ServicesTests
     {
         Player player = TestGame.Boot();
         player.Do("tap UIRoot GoToShop", "tap UIRoot RestoreTransactions", "wait 1");
-        Assert.Equal("Transactions Restored", TestGame.Label("Notification/Title"));
-        Assert.Equal("Your purchases have been restored.", TestGame.Label("Notification/MainBody"));
+        Assert.Equal("Transactions Restored", TestGame.Note("Title"));
+        Assert.Equal("Your purchases have been restored.", TestGame.Note("MainBody"));
 
         player.Do("tap ControlScript QuitConfirm");
         Assert.True(player.Ended);

@@ -5,21 +5,16 @@ namespace GooglePlayGames.BasicApi
 
     public struct PlayGamesClientConfiguration
     {
-        bool savedGames;
-
         public class Builder
         {
-            bool savedGames;
-
             public Builder EnableSavedGames()
             {
-                savedGames = true;
                 return this;
             }
 
             public PlayGamesClientConfiguration Build()
             {
-                return new PlayGamesClientConfiguration { savedGames = savedGames };
+                return new PlayGamesClientConfiguration();
             }
         }
     }

@@ -10,8 +10,6 @@ namespace GooglePlayGames
 
         public static bool DebugLogEnabled;
 
-        PlayGamesClientConfiguration configuration;
-
         public static PlayGamesPlatform Instance
         {
             get { return instance ?? (instance = new PlayGamesPlatform()); }
@@ -19,7 +17,7 @@ namespace GooglePlayGames
 
         public static void InitializeInstance(PlayGamesClientConfiguration configuration)
         {
-            instance = new PlayGamesPlatform { configuration = configuration };
+            instance = new PlayGamesPlatform();
         }
 
         public static PlayGamesPlatform Activate()

@@ -1,6 +1,5 @@
-// Stands in for UnityEngine.Social and its local user: signs in the machine's user, keeps scores and progress.
+// Stands in for UnityEngine.Social and its local user: signs in the machine's user, prints scores and progress.
 using System;
-using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.SocialPlatforms.Impl;
 
@@ -10,25 +9,19 @@ namespace UnityEngine
     {
         public static ILocalUser localUser { get; internal set; } = new LocalUser();
 
-        // Stand-in only: the best score per leaderboard and progress per achievement reported.
-        public static readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
-        public static readonly Dictionary<string, double> Progress = new Dictionary<string, double>();
-
         static Social()
         {
-            Engine.OnReset += () => { localUser = new LocalUser(); Scores.Clear(); Progress.Clear(); };
+            Engine.OnReset += () => localUser = new LocalUser();
         }
 
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
-            if (!Scores.ContainsKey(board) || Scores[board] < score) Scores[board] = score;
             Engine.Output("Leaderboard post: " + board + " " + score);
             callback?.Invoke(true);
         }
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            if (!Progress.ContainsKey(achievementID) || Progress[achievementID] < progress) Progress[achievementID] = progress;
             Engine.Output("Achievement progress: " + achievementID + " " + progress);
             callback?.Invoke(true);
         }

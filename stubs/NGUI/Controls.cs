@@ -3,16 +3,15 @@ using UnityEngine;
 
 public class UIButtonColor : MonoBehaviour
 {
-    public enum State { Normal, Hover, Pressed, Disabled }
+    public enum State { Normal }
 
     public Color defaultColor = Color.white;
-    public Color disabledColor = new Color(0.5f, 0.5f, 0.5f);
 
-    // Colours the button's widget for the state (no hover or pressed tint here).
+    // Normal, the only state asked for, shows the default colour.
     public void SetState(State state, bool instant)
     {
         UIWidget widget = GetComponent<UIWidget>();
-        if (widget != null) widget.color = state == State.Disabled ? disabledColor : defaultColor;
+        if (widget != null) widget.color = defaultColor;
     }
 }
 

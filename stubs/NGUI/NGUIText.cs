@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static class NGUIText
 {
-    public enum Alignment { Automatic, Left, Center, Right }
+    public enum Alignment { Automatic, Left, Center }
 }
 
 public static class NGUIDebug

@@ -6,7 +6,7 @@ using ExitGames.Client.Photon;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-public enum ClientState { PeerCreated, ConnectingToMasterserver, ConnectedToMaster, JoinedLobby, Joining, Joined, Leaving, Disconnected }
+public enum ClientState { PeerCreated, ConnectingToMasterserver, ConnectedToMaster, JoinedLobby, Joining, Joined, Disconnected }
 
 public enum CloudRegionCode { eu, none }
 
@@ -110,7 +110,14 @@ public static class PhotonNetwork
 
     public static void Disconnect()
     {
-        if (room != null) LeftRoom();
+        // Leaving a room removes every networked object here, as PUN does.
+        if (room != null)
+        {
+            room.Remove(player);
+            room = null;
+            player.ID = -1;
+            DestroyNetworked();
+        }
         connected = insideLobby = false;
         connectionStateDetailed = ClientState.Disconnected;
         queue.Clear();
@@ -134,7 +141,6 @@ public static class PhotonNetwork
                 foreach (KeyValuePair<object, object> pair in roomOptions.CustomRoomProperties) created.CustomProperties[pair.Key] = pair.Value;
             PhotonServer.rooms.Add(created);
             Enter(created);
-            Engine.Broadcast("OnCreatedRoom");
             Engine.Broadcast("OnJoinedRoom");
         });
         return true;
@@ -169,18 +175,6 @@ public static class PhotonNetwork
         return true;
     }
 
-    public static bool LeaveRoom()
-    {
-        connectionStateDetailed = ClientState.Leaving;
-        Post(() =>
-        {
-            LeftRoom();
-            Engine.Broadcast("OnLeftRoom");
-            Post(JoinedLobby);
-        });
-        return true;
-    }
-
     static void Enter(Room joined)
     {
         joined.Enter(player);
@@ -202,15 +196,6 @@ public static class PhotonNetwork
     {
         connectionStateDetailed = ClientState.JoinedLobby;
         Engine.Broadcast(callback, new object[] { (short)code, message });
-    }
-
-    // Leaving a room removes every networked object here, as PUN does.
-    static void LeftRoom()
-    {
-        room.Remove(player);
-        room = null;
-        player.ID = -1;
-        DestroyNetworked();
     }
 
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group)

@@ -78,19 +78,18 @@ public static class PhotonServer
     // That player's RPC on the view reaches us on the next frame.
     public static void Rpc(string playerName, int viewID, string method, params object[] args)
     {
-        PhotonPlayer sender = Find(playerName);
-        PhotonNetwork.Post(() => PhotonView.Find(viewID).Run(method, args, sender));
+        PhotonNetwork.Post(() => PhotonView.Find(viewID).Run(method, args));
     }
 
     // The owner of a view sends its observed state: OnPhotonSerializeView reads it on the next frame.
     public static void Serialize(int viewID, params object[] data)
     {
-        PhotonStream stream = new PhotonStream(false);
+        PhotonStream stream = new PhotonStream();
         foreach (object o in data) stream.SendNext(o);
         PhotonNetwork.Post(() =>
         {
             foreach (MonoBehaviour b in PhotonView.Find(viewID).GetComponents<MonoBehaviour>())
-                b.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, new object[] { stream, new PhotonMessageInfo(null) });
+                b.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, new object[] { stream, new PhotonMessageInfo() });
         });
     }
 

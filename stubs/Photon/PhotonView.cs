@@ -5,7 +5,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer }
+public enum PhotonTargets { All, Others, MasterClient }
 
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute
@@ -14,26 +14,16 @@ public class PunRPC : Attribute
 
 public class PhotonMessageInfo
 {
-    public readonly PhotonPlayer sender;
-
-    public PhotonMessageInfo(PhotonPlayer sender)
-    {
-        this.sender = sender;
-    }
 }
 
+// Here a stream only brings another client's state in.
 public class PhotonStream
 {
-    public readonly bool isWriting;
     readonly List<object> data = new List<object>();
     int read;
 
-    public PhotonStream(bool write)
-    {
-        isWriting = write;
-    }
-
-    public bool isReading { get { return !isWriting; } }
+    public bool isWriting { get { return false; } }
+    public bool isReading { get { return true; } }
 
     public void SendNext(object obj)
     {
@@ -70,20 +60,20 @@ public class PhotonView : MonoBehaviour
     // Others only reach the remote players, who are simulated, so nothing runs here for them.
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
-        if (target == PhotonTargets.MasterClient ? PhotonNetwork.isMasterClient : target != PhotonTargets.Others && target != PhotonTargets.OthersBuffered)
-            Run(methodName, parameters, PhotonNetwork.player);
+        if (target == PhotonTargets.MasterClient ? PhotonNetwork.isMasterClient : target == PhotonTargets.All)
+            Run(methodName, parameters);
     }
 
-    internal void Run(string methodName, object[] parameters, PhotonPlayer sender)
+    internal void Run(string methodName, object[] parameters)
     {
         bool found = false;
         foreach (MonoBehaviour behaviour in GetComponents<MonoBehaviour>())
-            found |= Run(behaviour, methodName, parameters, sender);
+            found |= Run(behaviour, methodName, parameters);
         if (!found) Debug.LogError("PhotonView " + viewID + " has no [PunRPC] method " + methodName);
     }
 
     // The most-derived [PunRPC] method of that name taking the parameters (and a PhotonMessageInfo last, if it asks).
-    static bool Run(MonoBehaviour behaviour, string methodName, object[] parameters, PhotonPlayer sender)
+    static bool Run(MonoBehaviour behaviour, string methodName, object[] parameters)
     {
         for (Type type = behaviour.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
             foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -92,7 +82,7 @@ public class PhotonView : MonoBehaviour
                 ParameterInfo[] wanted = m.GetParameters();
                 object[] values = wanted.Length == parameters.Length ? parameters : null;
                 if (wanted.Length == parameters.Length + 1 && wanted[parameters.Length].ParameterType == typeof(PhotonMessageInfo))
-                    values = parameters.Append(new PhotonMessageInfo(sender)).ToArray();
+                    values = parameters.Append(new PhotonMessageInfo()).ToArray();
                 if (values == null) continue;
                 m.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, values, null);
                 return true;

@@ -5,9 +5,9 @@ namespace Unibill
 
     public class PurchaseFailedEvent
     {
-        public PurchasableItem PurchasedItem { get; private set; }
-        public PurchaseFailureReason Reason { get; private set; }
-        public string Message { get; private set; }
+        public PurchasableItem PurchasedItem { get; }
+        public PurchaseFailureReason Reason { get; }
+        public string Message { get; }
 
         public PurchaseFailedEvent(PurchasableItem item, PurchaseFailureReason reason, string message)
         {

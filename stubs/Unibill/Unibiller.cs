@@ -53,10 +53,7 @@ public static class Unibiller
         StandInQueue.Later(() =>
         {
             if (StorePays)
-            {
-                PlayerPrefs.SetInt("Unibill.Purchases." + item.Id, GetPurchaseCount(item) + 1);
                 onPurchaseComplete?.Invoke(item);
-            }
             else
                 onPurchaseFailed?.Invoke(new PurchaseFailedEvent(item, PurchaseFailureReason.BillingUnavailable, "Billing is unavailable"));
         });
@@ -65,11 +62,6 @@ public static class Unibiller
     public static void restoreTransactions()
     {
         StandInQueue.Later(() => onTransactionsRestored?.Invoke(true));
-    }
-
-    public static int GetPurchaseCount(PurchasableItem item)
-    {
-        return PlayerPrefs.GetInt("Unibill.Purchases." + item.Id);
     }
 
     public static decimal GetCurrencyBalance(string currencyId)

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine's script attributes, SendMessageOptions and UnityEngine.Events (UnityAction, UnityEvent).
+// Stands in for UnityEngine's script attributes and UnityEngine.Events.UnityAction.
 using System;
 
 namespace UnityEngine
@@ -15,32 +15,16 @@ namespace UnityEngine
 
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) => this.header = header;
+        public HeaderAttribute(string header) { }
     }
 
     public class TextAreaAttribute : Attribute
     {
-        public readonly int minLines, maxLines;
-        public TextAreaAttribute(int minLines, int maxLines)
-        {
-            this.minLines = minLines; this.maxLines = maxLines;
-        }
+        public TextAreaAttribute(int minLines, int maxLines) { }
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-
-    public class UnityEvent
-    {
-        UnityAction listeners;
-
-        public void AddListener(UnityAction call) => listeners += call;
-        public void RemoveListener(UnityAction call) => listeners -= call;
-        public void Invoke() => listeners?.Invoke();
-    }
 }

@@ -30,30 +30,20 @@ namespace UnityEngine
 		internal override Vector3 Size { get { return size; } }
 	}
 
+	// Upright, radius 0.5.
 	public class CapsuleCollider : Collider
 	{
-		public Vector3 center;
-		public float radius = 0.5f, height = 2;
-		public int direction = 1;
+		public float height = 2;
 
-		internal override Vector3 Center { get { return center; } }
-		internal override Vector3 Size
-		{
-			get
-			{
-				float d = radius * 2, h = Mathf.Max(height, d);
-				return new Vector3(direction == 0 ? h : d, direction == 1 ? h : d, direction == 2 ? h : d);
-			}
-		}
+		internal override Vector3 Size { get { return new Vector3(1, Mathf.Max(height, 1), 1); } }
 	}
 
+	// Radius 0.5.
 	public class WheelCollider : Collider
 	{
-		public Vector3 center;
-		public float radius = 0.5f, steerAngle;
+		public float steerAngle;
 
-		internal override Vector3 Center { get { return center; } }
-		internal override Vector3 Size { get { return Vector3.one * radius * 2; } }
+		internal override Vector3 Size { get { return Vector3.one; } }
 
 		// Touching (or within 0.05 above) a solid collider of another body that is not a wheel.
 		public bool isGrounded
@@ -83,7 +73,7 @@ namespace UnityEngine
 	{
 	}
 
-	public enum PhysicMaterialCombine { Average = 0, Multiply = 1, Minimum = 2, Maximum = 3 }
+	public enum PhysicMaterialCombine { Average, Minimum }
 
 	public class PhysicMaterial : Object
 	{

@@ -165,17 +165,16 @@ namespace UnityEngine
         }
 
         // Calls the message as Unity does: without the argument when the method takes none; an exception is logged.
-        internal static bool Call(MonoBehaviour b, string name, object arg = null)
+        internal static void Call(MonoBehaviour b, string name, object arg = null)
         {
             var m = Method(b.GetType(), name);
-            if (m == null) return false;
+            if (m == null) return;
             try
             {
                 var r = m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { arg }, null);
                 if (r is IEnumerator e) b.StartCoroutine(e);
             }
             catch (Exception ex) { Output(ex.ToString()); }
-            return true;
         }
 
         internal static void DestroyNow(Object o)
@@ -198,11 +197,7 @@ namespace UnityEngine
 
         static void Kill(Component c)
         {
-            if (c is MonoBehaviour b)
-            {
-                if (b.isOn) { b.isOn = false; Call(b, "OnDisable"); }
-                if (b.awoken) Call(b, "OnDestroy");
-            }
+            if (c is MonoBehaviour b && b.isOn) { b.isOn = false; Call(b, "OnDisable"); }
             c.destroyed = true;
         }
 

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.GameObject: components, activity, tags, Find and SendMessage.
+// Stands in for UnityEngine.GameObject: components, activity, tags, Find and messages.
 using System;
 using System.Collections.Generic;
 
@@ -50,7 +50,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.Find(c => type.IsInstanceOfType(c));
-        public Component GetComponent(string type) => components.Find(c => c.GetType().Name == type);
         public T[] GetComponents<T>() => components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
         public T GetComponentInChildren<T>()
         {
@@ -66,13 +65,11 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        // SendMessage with no receiver required (the trigger messages).
+        internal void SendMessage(string methodName, object value)
         {
-            bool received = false;
             foreach (var c in components.ToArray())
-                if (c is MonoBehaviour b && !b.destroyed && Engine.Call(b, methodName, value)) received = true;
-            if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                if (c is MonoBehaviour b && !b.destroyed) Engine.Call(b, methodName, value);
         }
 
         // Active objects only; "A/B" names a child B of A, "/A" a root.

@@ -12,12 +12,7 @@ namespace UnityEngine
         public static bool GetButton(string buttonName) => buttonName == "EBrake" && GetKeyDown(KeyCode.Space);
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Backslash = 92,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow
-    }
+    public enum KeyCode { Escape = 27, Space = 32, Backslash = 92 }
 
     public static class GUI
     {
@@ -30,10 +25,6 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height)
-        {
-            this.x = x; this.y = y; this.width = width; this.height = height;
-        }
+        public Rect(float x, float y, float width, float height) { }
     }
 }

@@ -12,12 +12,10 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		bool playing;
 
-		public bool isPlaying { get { return playing; } }
-		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1) { playing = true; }
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = true; }
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1) { isPlaying = true; }
 	}
 
 	public class AudioListener : Behaviour
@@ -30,18 +28,15 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool enableEmission = true;
-		bool playing;
 
-		public bool isPlaying { get { return playing; } }
-		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
 	}
 
 	public class Animator : Behaviour
 	{
-		int stateHash;
-
-		public void Play(int stateNameHash) { stateHash = stateNameHash; }
+		public void Play(int stateNameHash) { }
 	}
 
 	public class Shader : Object
@@ -59,24 +54,21 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Shader shader;
 		public Texture mainTexture;
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 		Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
-		public Material(Shader shader) { this.shader = shader; }
+		public Material(Shader shader) { }
 		public Material(Material source)
 		{
 			name = source.name;
-			shader = source.shader;
 			mainTexture = source.mainTexture;
 			floats = new Dictionary<string, float>(source.floats);
 			colors = new Dictionary<string, Color>(source.colors);
 		}
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Color color { get { Color c; colors.TryGetValue("_Color", out c); return c; } set { SetColor("_Color", value); } }
 		public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
-		public Color GetColor(string propertyName) { Color c; colors.TryGetValue(propertyName, out c); return c; }
 		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
 		public float GetFloat(string propertyName) { float f; floats.TryGetValue(propertyName, out f); return f; }
 	}

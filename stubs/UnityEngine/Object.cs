@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Object: name, id, Destroy, Instantiate, FindObjectsOfType, null when destroyed.
+// Stands in for UnityEngine.Object: name, Destroy, Instantiate, FindObjectsOfType, null when destroyed.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,14 +8,11 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int nextId;
         static Dictionary<Type, List<FieldInfo>> copiedFields = new Dictionary<Type, List<FieldInfo>>();
-        int id = ++nextId;
         string objectName;
         internal bool destroyed;
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         public static bool operator ==(Object a, Object b)
@@ -33,10 +30,9 @@ namespace UnityEngine
         public static Object Instantiate(Object original) => Clone(original, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);
 
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static Object FindObjectOfType(Type type)
+        public static T FindObjectOfType<T>() where T : Object
         {
-            var all = FindObjectsOfType(type);
+            var all = FindObjectsOfType<T>();
             return all.Length > 0 ? all[0] : null;
         }
         public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
@@ -115,11 +111,7 @@ namespace UnityEngine
             return copiedFields[type] = l;
         }
 
-        // A copy made by Instantiate gets its own id and engine state.
-        internal virtual void Renew()
-        {
-            id = ++nextId;
-            destroyed = false;
-        }
+        // A copy made by Instantiate gets its own engine state.
+        internal virtual void Renew() => destroyed = false;
     }
 }

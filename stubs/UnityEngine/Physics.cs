@@ -4,51 +4,37 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Impulse = 1 }
 
-	public enum RigidbodyConstraints
-	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
-	}
+	public enum RigidbodyConstraints { None }
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-		public float mass = 1, drag;
+		public float mass = 1;
 		public bool isKinematic, useGravity = true;
 		public RigidbodyConstraints constraints;
 		bool sleeping;
 
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+		public Vector3 position { get { return transform.position; } }
 
 		public void MovePosition(Vector3 position) { transform.position = position; }
 		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 		public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
 		public void WakeUp() { sleeping = false; }
 
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+		// The code only gives impulses.
+		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (isKinematic) return;
 			sleeping = false;
-			if (mode == ForceMode.Force || mode == ForceMode.Impulse) force /= mass;
-			if (mode == ForceMode.Force || mode == ForceMode.Acceleration) force *= Time.deltaTime; // the length of this stand-in's physics step
-			velocity += force;
+			velocity += force / mass;
 		}
 
 		internal void Step(float dt, List<Collider> cols, Rigidbody[] bodies)
 		{
 			if (isKinematic || sleeping) return;
 			if (useGravity) velocity += Physics.gravity * dt;
-			velocity *= Mathf.Clamp01(1 - drag * dt);
-			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0;
-			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0;
-			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0;
-			if ((constraints & RigidbodyConstraints.FreezeRotationX) != 0) angularVelocity.x = 0;
-			if ((constraints & RigidbodyConstraints.FreezeRotationY) != 0) angularVelocity.y = 0;
-			if ((constraints & RigidbodyConstraints.FreezeRotationZ) != 0) angularVelocity.z = 0;
 
 			// The body's own box: the union of its solid colliders, or its position when it has none.
 			Vector3 pos = transform.position, min = pos, max = pos, cmin, cmax;
@@ -82,12 +68,12 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		public static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
 		static HashSet<(Collider, Collider)> pairs = new HashSet<(Collider, Collider)>();
 
 		static Physics()
 		{
-			Engine.OnReset += () => { gravity = new Vector3(0, -9.81f, 0); pairs.Clear(); };
+			Engine.OnReset += () => pairs.Clear();
 		}
 
 		internal static List<Collider> Colliders()
@@ -152,9 +138,9 @@ namespace UnityEngine
 		static void To(Collider c, string message, Collider other)
 		{
 			GameObject go = c.gameObject;
-			go.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage(message, other);
 			Rigidbody rb = c.attachedRigidbody;
-			if (rb != null && rb.gameObject != go) rb.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+			if (rb != null && rb.gameObject != go) rb.gameObject.SendMessage(message, other);
 		}
 	}
 }
