@@ -1,19 +1,10 @@
 // Stands in for Google Mobile Ads' InterstitialAd: loads on the next frame, a show is printed and pauses the app.
-using System;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
-    public class InterstitialAd
+    public class InterstitialAd : Ad
     {
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
-        public event EventHandler<EventArgs> OnAdClosed;
-
-        string adUnitId;
-        bool loaded;
-
         public InterstitialAd(string adUnitId)
         {
             this.adUnitId = adUnitId;
@@ -21,27 +12,17 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            StandInQueue.Later(() =>
-            {
-                loaded = true;
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            });
+            Load();
         }
 
-        public bool IsLoaded()
-        {
-            return loaded;
-        }
-
+        // The ad covers the app, which pauses until the player closes it.
         public void Show()
         {
-            loaded = false;
-            Engine.Output("Ad shown: interstitial " + adUnitId);
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
-            // The ad covers the app, which pauses until the player closes it.
-            Engine.Broadcast("OnApplicationPause", true);
-            Engine.Broadcast("OnApplicationPause", false);
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
+            Show("interstitial", () =>
+            {
+                Engine.Broadcast("OnApplicationPause", true);
+                Engine.Broadcast("OnApplicationPause", false);
+            });
         }
 
         public void Destroy()
