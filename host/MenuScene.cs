@@ -348,8 +348,10 @@ public static partial class Scenes
         Set(game.UIControl, "WepponLable", Label("Weppon", g));
         GameObject pause = Obj("PauseMenu", g);
         Label("Label", pause.transform, "Paused");
+        Button("Menu", pause.transform, "Menu");
         Set(game, "PauseMenu", pause);
         GameObject score = Obj("ScoreMenu", g);
+        Button("Menu", score.transform, "Menu");
         Set(game, "ScoreMenu", score);
         foreach (string field in new[] { "ScoreMenuPos", "ScoreMenuPlayers", "ScoreMenuScore" })
             Set(game, field, Label(field, score.transform));
@@ -357,7 +359,7 @@ public static partial class Scenes
         Set(game, "ModePanel", mode);
         Set(game, "TopScores", Label("TopScores", mode.transform));
         Set(game, "PlayerScore", Label("PlayerScore", mode.transform));
-        GameObject over = Obj("GameOver", g);
+        GameObject over = Hidden("GameOver", g);
         Label("Label", over.transform, "Game Over");
         Set(game, "GameOver", over);
         foreach (string field in new[] { "ModeLabel", "TimeLabel", "MessageLabel", "JoinedLabel", "ScorePopUp", "FpsLabel", "AirLabel", "KickLabel" })

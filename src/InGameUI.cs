@@ -68,6 +68,16 @@ public class InGameUI : MonoBehaviour
             RandomMatchmaker.Instance.gameMode.OpenScore(ScoreMenuPos, ScoreMenuPlayers, ScoreMenuScore);
     }
 
+    //The Menu button of the pause and score menus: out of the room and the map, back to the landing screen
+    public void BackToMenu()
+    {
+        ControlScript.Instance.BacktoMenu();
+        if (PhotonNetwork.inRoom)
+            PhotonNetwork.LeaveRoom();
+        Application.LoadLevel(1);
+        MainUIControler.Instance.GoToLanding();
+    }
+
     public void SetUpSinglePlayerMode(SoloGameMode gameMode, string ModeName, float timeLimit, int HighScore)
     {
         ModeLabel.text = ModeName;

@@ -106,7 +106,8 @@ public class basicrotation : MonoBehaviour
 		// Parenting makes the car turn with the platform. WorldPositionToggle is on while carried
 		// and off again on exit.
 		playerCar.transform.parent = gameObject.transform;
-		PositionTracker.Instance.WorldPositionToggle(true);
+		if (PositionTracker.Instance)
+			PositionTracker.Instance.WorldPositionToggle(true);
 	}
 	
 	void OnTriggerExit(Collider other)
@@ -126,7 +127,8 @@ public class basicrotation : MonoBehaviour
 		_in = false;
 
 		playerCar.transform.parent = null;
-		PositionTracker.Instance.WorldPositionToggle(false);
+		if (PositionTracker.Instance)
+			PositionTracker.Instance.WorldPositionToggle(false);
 	}
 	
 	public enum rotationDirections

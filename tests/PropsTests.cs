@@ -213,6 +213,15 @@ public class PropsTests
         Assert.Equal(3f, vehicle.boostBurnRate);
         Assert.Equal(2f, vehicle.boostPower);
 
+        Assert.Null(GameObject.Find("GameUI/GameOver"));
+
+        // The turntable carries the solo car as it does online.
+        p.Do("move PhotonStuntBikeSP(Clone) 130 0 168", "wait 46");
+        Assert.Equal("Turntable", car.transform.parent.name);
+        Assert.True(SaveGameHandler.instance.data.CheckOwnAchievement("Shaken Not Stirred").unlocked);
+        p.Do("move PhotonStuntBikeSP(Clone) 0 0 0");
+        Assert.Null(car.transform.parent);
+
         p.Do("move PhotonStuntBikeSP(Clone) 0 -60 0");
         Assert.Equal(1f, car.transform.position.y, 1);
         Assert.Equal(0f, car.rigidbody.velocity.magnitude);
@@ -242,9 +251,16 @@ public class PropsTests
 
         VehicleParent car = ControlScript.Instance.newVehicle.GetComponent<VehicleParent>();
         car.gasPedal = car.boostPedal = car.leftPedal = true;
-        p.Do("tap ControlScript BacktoMenu", "wait 1");
+        p.Do("tap GameUI BackToMenu", "wait 1");
         Assert.False(car.gasPedal || car.boostPedal || car.leftPedal);
         Assert.True(TestGame.Printed("Show Interstitial"));
+        Assert.False(car);
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal(MenuState.Landing, MainUIControler.Instance.GetState());
+
+        p.Do("tap UIRoot GoToSinglePlayer", "tap SinglePlayer Play 0 Pinball TestMode", "wait 1");
+        Assert.NotNull(ControlScript.Instance.newVehicle);
+        Assert.Equal(MenuState.SinglePlayerIngame, MainUIControler.Instance.GetState());
         TestGame.NoException();
     }
 }

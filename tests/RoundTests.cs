@@ -80,6 +80,28 @@ public class RoundTests
     }
 
     [Fact]
+    public void TheMenuButtonLeavesTheRoomAndTheMapAndTheNextQuickPlayStartsAfresh()
+    {
+        Player p = Round();
+        p.Do("key escape", "wait 0.1", "tap GameUI BackToMenu", "wait 1");
+        Assert.False(PhotonNetwork.inRoom);
+        Assert.Equal(1, PhotonNetwork.GetRoomList()[0].PlayerCount);
+        Assert.Same(M.coinMode, M.gameMode);
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.Null(GameObject.Find("PhotonStuntCar(Clone)"));
+        Assert.Null(GameObject.Find("UIRoot/GameUI"));
+        Assert.NotNull(GameObject.Find("Lobby/LandingPanel"));
+        Assert.Equal(MenuState.Landing, MainUIControler.Instance.GetState());
+        Assert.True(TestGame.Printed("Ad shown"));
+
+        p.Do("tap Managers ChangeServerMode StarMode", "tap Lobby QuickPlay", "wait 3", "join Dee", "wait 11");
+        Assert.Equal(new[] { "Guest", "Dee" }, System.Array.ConvertAll(PhotonNetwork.playerList, pl => pl.name));
+        Assert.True(M.coinMode.ModeActive);
+        Assert.Equal("0 - Guest\n0 - Dee", Ui("ModePanel/TopScores"));
+        TestGame.NoException();
+    }
+
+    [Fact]
     public void ALateJoinerFollowsTheMastersRoundAndSeesTheAdAtTheResults()
     {
         Player p = TestGame.Boot();

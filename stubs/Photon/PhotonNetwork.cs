@@ -108,20 +108,37 @@ public static class PhotonNetwork
         Engine.Broadcast("OnJoinedLobby");
     }
 
+    // Leaving a room removes every networked object here, as PUN does.
+    static void Leave()
+    {
+        if (room == null) return;
+        room.Remove(player);
+        room = null;
+        player.ID = -1;
+        DestroyNetworked();
+    }
+
     public static void Disconnect()
     {
-        // Leaving a room removes every networked object here, as PUN does.
-        if (room != null)
-        {
-            room.Remove(player);
-            room = null;
-            player.ID = -1;
-            DestroyNetworked();
-        }
+        Leave();
         connected = insideLobby = false;
         connectionStateDetailed = ClientState.Disconnected;
         queue.Clear();
         Post(() => Engine.Broadcast("OnDisconnectedFromPhoton"));
+    }
+
+    // The others see us leave; we are back on the master server and in the lobby.
+    public static bool LeaveRoom()
+    {
+        if (room == null) return false;
+        Leave();
+        connectionStateDetailed = ClientState.ConnectedToMaster;
+        Post(() =>
+        {
+            Engine.Broadcast("OnLeftRoom");
+            JoinedLobby();
+        });
+        return true;
     }
 
     // Not connected, PUN refuses the operation: no callback follows.
