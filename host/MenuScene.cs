@@ -167,7 +167,9 @@ public static partial class Scenes
         FirstTimeMenu first = Add<FirstTimeMenu>("FirstTimeMenu", ui);
         GameObject pannel = Hidden("Pannel", first.transform);
         Set(first, "pannel", pannel);
-        Set(first, "PlayerName", Add<UIInput>("PlayerName", pannel.transform));
+        UIInput playerName = Add<UIInput>("PlayerName", pannel.transform);
+        playerName.value = "Guest";
+        Set(first, "PlayerName", playerName);
         Button("Quick", pannel.transform, "Play Now");
         Button("Menu", pannel.transform, "Menu");
         Set(first, "Note", notes);

@@ -48,6 +48,7 @@ public class FirstTimeMenu : MonoBehaviour {
 
         PhotonNetwork.playerName = Name;
         SaveGameHandler.instance.SetPlayerName(Name);
+        PlayerPrefs.SetInt("InitialLogin", 1);
         PlayerLevel.Instance.RefreshMenu();
     }
 

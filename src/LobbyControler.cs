@@ -617,6 +617,7 @@ public class LobbyControler : MonoBehaviour {
         ModeDiscrption.text = baseMode.ModeDiscription;
         ModeStats.text = " STATS:\n" + baseMode.GetStats();
         ServerType = baseMode.ThisMode;
+        AllRooms = false;
     }
 
     /// <summary>

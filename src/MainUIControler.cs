@@ -103,6 +103,9 @@ public class MainUIControler : MonoBehaviour
         Notifications.Close();
         SetLoading(false, string.Empty);
         GoToLanding();
+        // ControlScript sets InitialLogin to 0 on a first start; naming the player sets it to 1.
+        if (PlayerPrefs.GetInt("InitialLogin") == 0)
+            OpenFirstLogin(true);
         // GarageIconScript reads its colours from a static field, so this must run before any
         // garage icon is built.
         GarageIconScript.buttonColours = buttonColours;

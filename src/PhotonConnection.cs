@@ -43,9 +43,25 @@ public class PhotonConnection : MonoBehaviour {
 		MainUIControler.Instance.FinishReconnection();
 	}
 
+	// While the reconnect popup waits, the server is asked again every few seconds.
 	void OnFailedToConnectToPhoton() {
 		MainUIControler.Instance.ConectionFailed();
 		Lobby.LandingFailed();
+		if (Reconnecting) {
+			MainUIControler.Instance.UpdateReconnection("No connection. Trying again in 3 seconds...");
+			Invoke("Reconnect", 3);
+		}
+	}
+
+	void Reconnect() {
+		if (Reconnecting) {
+			MainUIControler.Instance.UpdateReconnection("Attempting to reconnect...");
+			Connect();
+		}
+	}
+
+	bool Reconnecting {
+		get { return FindObjectOfType<NotificationPannel>().reconnecting; }
 	}
 
 	void OnDisconnectedFromPhoton() {

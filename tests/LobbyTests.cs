@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.Linq;
 using UnityEngine;
 
@@ -17,7 +16,10 @@ public class LobbyTests
         Assert.Equal(Color.gray, quick.defaultColor);
         Assert.False(quick.collider2D.enabled || lobby.collider2D.enabled);
 
-        p.Do("network on", "tap ControlScript RefreshConection", "wait 1");
+        // With no reconnect pending nothing tries again.
+        p.Do("network on", "wait 5");
+        Assert.False(PhotonNetwork.connected);
+        p.Do("tap ControlScript RefreshConection", "wait 1");
         Assert.Equal("v1.0 (eu)", TestGame.Label("LandingPanel/Version"));
         Assert.Equal("", TestGame.Label("LandingPanel/ConectionStatus"));
         Assert.Null(GameObject.Find("FailedIcon"));
@@ -65,11 +67,26 @@ public class LobbyTests
         Assert.Contains("Delta\nRaceBattleMode  4/6", Rooms());
         Assert.DoesNotContain(Rooms(), r => r.StartsWith("Full"));
         // The all-rooms list is rebuilt every 10 s by one timer, not a doubling pile of them.
-        Stopwatch clock = Stopwatch.StartNew();
+        Prefabs.Get<ServerButtonScript>("ServerButton").gameObject.AddComponent<Made>();
+        Made.Count = 0;
         p.Do("wait 110");
-        Assert.InRange(clock.ElapsedMilliseconds, 0, 5000);
+        Assert.Equal(11 * 7, Made.Count);
         Assert.Equal(7, Rooms().Length);
+        // Choosing a mode ends the all-rooms view.
+        p.Do("tap Lobby GoToMode", "tap Lobby OpenCoin Coin", "tap Lobby OpenCoin Coin");
+        Assert.Equal(new[] { "Alpha\nStarMode  2/6", "Gamma\nStarMode  1/6", "Epsilon\nStarMode  1/6", "Host Game", "Back" }, Rooms());
         TestGame.NoException();
+    }
+
+    // Counts the room list's buttons as they are made.
+    class Made : MonoBehaviour
+    {
+        public static int Count;
+
+        void Awake()
+        {
+            Count++;
+        }
     }
 
     [Fact]

@@ -123,10 +123,11 @@ public class MenuTests
     public void ReconnectFinishesByItsState()
     {
         Player player = TestGame.Boot();
-        // Quick play while the connection is down: the reconnect joins a game.
-        player.Do("tap ControlScript RefreshServer", "tap Lobby QuickPlay");
+        // Quick play while the server is unreachable: tried again every 3 s until it answers.
+        player.Do("network off", "tap Lobby QuickPlay", "wait 4");
         Assert.Equal("Trying to reconnect!", TestGame.Note("Title"));
-        player.Do("wait 1");
+        Assert.Equal("No connection. Trying again in 3 seconds...", TestGame.Note("SubBody"));
+        player.Do("network on", "wait 3");
         Assert.True(PhotonNetwork.inRoom);
         Assert.False(NoteOpen);
 
@@ -216,18 +217,18 @@ public class MenuTests
     {
         string folder = TestGame.NewFolder();
         Player player = TestGame.Boot(folder);
-        player.Do("tap UIRoot OpenFirstLogin true");
+        // A first start asks for a name by itself; the field's "Guest" becomes a random GuestNNNN.
         Assert.NotNull(GameObject.Find("FirstTimeMenu/Pannel"));
-        player.Do("type PlayerName Sam Shit", "tap FirstTimeMenu GotoMenu");
+        player.Do("tap FirstTimeMenu GotoQuick", "wait 1");
+        Assert.Matches("^Guest\\d{4}$", PhotonNetwork.playerName);
+        Assert.True(PhotonNetwork.inRoom);
+
+        player = TestGame.Boot(folder);
+        Assert.Null(GameObject.Find("FirstTimeMenu/Pannel"));
+        player.Do("tap UIRoot OpenFirstLogin true", "type PlayerName Sam Shit", "tap FirstTimeMenu GotoMenu");
         Assert.Null(GameObject.Find("FirstTimeMenu/Pannel"));
         Assert.Equal("Sam **** [LV1]", TestGame.Label("NameAndLevel"));
         Assert.Equal("Sam ****", PhotonNetwork.playerName);
-
-        player = TestGame.Boot(folder);
-        Assert.Equal("Sam **** [LV1]", TestGame.Label("NameAndLevel"));
-        player.Do("tap UIRoot OpenFirstLogin true", "type PlayerName Guest", "tap FirstTimeMenu GotoQuick", "wait 1");
-        Assert.Matches("^Guest\\d{4}$", PhotonNetwork.playerName);
-        Assert.True(PhotonNetwork.inRoom);
 
         // Not connected: an empty name is kept until the next start names the player Guest.
         player = TestGame.Boot(folder);
