@@ -10,9 +10,12 @@ public class OnlineVehicleManager : MonoBehaviour
         Instance = this;
     }
 
+    // A car this build does not sell for coins has a price no balance covers.
     public int GetPrice(string name)
     {
-        return ControlScript.Instance.carData.GetCarFromName(name).GetPrice;
+        Car car = ControlScript.Instance.carData.GetCarFromName(name);
+        TransactionType type = car.GetPurchaseType;
+        return type == TransactionType.Coins || type == TransactionType.EitherCoinOrIAP ? car.GetPrice : int.MaxValue;
     }
 
     public void BuyVehicle(string name)

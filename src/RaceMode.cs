@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -58,6 +59,17 @@ public class RaceMode : BaseMode
 			// grace; for example, 120 + (20 - 5) gives 135.
 			PhotonNetwork.player.SetScore((int)(winnertime + (20 - modeTimer)));
 		}
+	}
+	
+	/// <summary>
+	/// The fastest finisher first, as the score is the finish time; the players who did not finish
+	/// (score 0) come last.
+	/// </summary>
+	protected override PhotonPlayer[] SortPlayers()
+	{
+		PhotonPlayer[] sorted = base.SortPlayers().OrderBy(p => p.GetScore() == 0 ? int.MaxValue : p.GetScore()).ToArray();
+		LocalPosition = System.Array.FindIndex(sorted, p => p.isLocal) + 1;
+		return sorted;
 	}
 	
 	public void OtherPlayerFinished(PhotonPlayer winner)

@@ -175,6 +175,10 @@ public class GarageTests
         Assert.False(Car(Vehicles.Tank).unlocked);
         Assert.True(Car(Vehicles.Bike).unlocked);
         Assert.Equal(2, SaveGameHandler.instance.GetEquippedVehicle());
+        // A promotional car is not sold for coins, though its price is 0.
+        player.Do("tap ControlScript BuyVehicle TubeBuggy");
+        Assert.False(Car(Vehicles.TubeBuggy).unlocked);
+        Assert.Equal(2, SaveGameHandler.instance.GetEquippedVehicle());
 
         player.Do("tap ControlScript SwitchVehicle StuntCar", "tap ControlScript VehicleSelectColour");
         Assert.Equal(0, SaveGameHandler.instance.GetEquippedVehicle());

@@ -79,6 +79,7 @@ public class RaceModeTests
     public void AfterAnotherPlayersFinishOursAddsTheGraceUsed()
     {
         Player player = Play(ModeType.RaceMode);
+        player.Do("join Dee");
         Drive(player, 0, 1);
 
         player.Do("remote Bob score 40", "rpc Bob RaceFinished Bob");
@@ -88,7 +89,11 @@ public class RaceModeTests
         Drive(player, 2, 3);
 
         Assert.InRange(PhotonNetwork.player.GetScore(), (int)(40 + 20 - left), (int)(40 + 20 - left) + 3);
-        Assert.EndsWith("\n40 - Bob", TestGame.Label("ModePanel/TopScores"));
+        // The fastest finisher ranks and is paid first; who did not finish comes last.
+        Assert.Equal("40 - Bob\n" + PhotonNetwork.player.GetScore() + " - Guest\n0 - Dee", TestGame.Label("ModePanel/TopScores"));
+        player.Do("wait 20");
+        Assert.StartsWith("Position: 2\nCoins: 10", TestGame.Label("Results/Body"));
+        Assert.Equal("Bob\n\n[8CF667]Guest[-]\n\nDee\n\n", TestGame.Label("Results/PlayersLable"));
         TestGame.NoException();
     }
 
