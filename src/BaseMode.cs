@@ -233,7 +233,7 @@ public class BaseMode : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// While ScoreCashed is true the last string is returned as is. SortPlayers sets the flag, and
+	/// While ScoreCashed is true the last string is returned as is. Building the string sets the flag, and
 	/// a property change, a new coin wave or a results screen clears it.
 	/// </summary>
 	public virtual string GetTopScores() {
@@ -254,6 +254,7 @@ public class BaseMode : MonoBehaviour {
 			}
 
 			ScoreString = topThree;
+			ScoreCashed = true;
 			return topThree;
 		}
 		else {
@@ -343,7 +344,7 @@ public class BaseMode : MonoBehaviour {
 	/// <summary>
 	/// Insertion sort into descending score order that returns the players by rank. It relies on at
 	/// least one player being in the list, since it reads players[0]. It also stores the local rank
-	/// (1-based) in LocalPosition and marks the score as cached.
+	/// (1-based) in LocalPosition.
 	/// </summary>
 	protected virtual PhotonPlayer[] SortPlayers() {
 		int PlayerCount = PhotonNetwork.playerList.Length;
@@ -392,7 +393,6 @@ public class BaseMode : MonoBehaviour {
 			SortedList[k] = players[StoredPositions[k]];
 		}
 
-		ScoreCashed = true;
 		return SortedList;
 	}
 

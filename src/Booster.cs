@@ -18,7 +18,7 @@ using UnityEngine;
         {
             // Only a collider named "frontcol" boosts. Its rigidbody sits two parents up. Scaling
             // by mass gives every car the same 25*Intensity velocity change along -forward.
-            if (e.collider.name != "frontcol")
+            if (e.name != "frontcol")
                 return;
 
             (e.transform.parent.transform.parent.transform.GetComponent<Rigidbody>()).AddForce(transform.forward * -25 * (e.transform.parent.transform.parent.transform.GetComponent<Rigidbody>()).mass * Intensity, ForceMode.Impulse);

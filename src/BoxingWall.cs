@@ -27,8 +27,8 @@ public class BoxingWall : MonoBehaviour
 
 		timeTillSwitch = ((time % movementRange) - (movementRange / 2));
 
-		// Replays the Update stepping once per unit of server time above 100. For example, time
-		// 350 runs 250 steps.
+		// Replays the Update stepping once per frame of server time above 100. For example, time
+		// 350 runs 250 seconds of frames.
 		while (time > 100)
 		{
 
@@ -62,7 +62,7 @@ public class BoxingWall : MonoBehaviour
 				
 				currentPos--;
 			}
-			time--;
+			time -= Time.deltaTime;
 		}
 
 

@@ -164,8 +164,8 @@ public class CustomPropertiesHelper : MonoBehaviour {
         playerProperties.Add("playerLevel", playerLevel);
         playerProperties.Add("colour", colour);
         playerProperties.Add("paintType", (byte)paintType);
-        // currentCar and zombieID go out as 0 here regardless of the equipped vehicle read above.
-        playerProperties.Add("currentCar", 0);
+        // zombieID goes out as 0 here; currentCar is the equipped vehicle read above.
+        playerProperties.Add("currentCar", currentCar);
         playerProperties.Add("zombieID", 0);
 
         SaveToHashtable();

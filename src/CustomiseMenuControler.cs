@@ -308,6 +308,7 @@ public class CustomiseMenuControler : MonoBehaviour {
         Car tempcar = Data.GetCarFromID(SaveGameHandler.instance.GetEquippedVehicle());
 
         MainUIControler.Instance.SendAnaliticsScreenHit("Pattern Menu");
+        _selectedPattern = new PatternData();
         for (int i = 2; i < Data.NumberOfPatterns; i++) {
             PatternData tempdata = Data.GetPatternbyInt(i);
             if (tempdata.price != 0) {

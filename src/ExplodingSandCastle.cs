@@ -12,10 +12,9 @@ public class ExplodingSandCastle : MonoBehaviour
 	{
 		DB.Log(DB.Dave, "triggered");
 		DB.Log(DB.Dave, "activated");
-		// Any collider sets it off. The castle is hidden and emission stopped, but the particle
-		// renderer stays visible.
+		// Any collider sets it off. The castle is hidden and the particles burst out in its place.
 		gameObject.renderer.enabled = false;
-		gameObject.GetComponentInChildren<ParticleSystem>().enableEmission = false;
+		gameObject.GetComponentInChildren<ParticleSystem>().enableEmission = true;
 		gameObject.GetComponentInChildren<ParticleSystem>().renderer.enabled = true;
 	}
 

@@ -32,10 +32,12 @@ public class FogAdmob : MonoBehaviour
 
     public void Awake()
     {
-        // A second copy is destroyed, but the rest of Awake still runs on it before the object
-        // goes away.
+        // A second copy is destroyed and goes no further.
         if (Instance)
+        {
             DestroyImmediate(this.gameObject);
+            return;
+        }
         else
         {
             DontDestroyOnLoad(this);

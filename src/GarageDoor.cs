@@ -75,10 +75,12 @@ public class GarageDoor : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Both flags are set together so the door moves in one direction at a time.
+	/// Both flags are set together so the door moves in one direction at a time. Opening wakes the
+	/// script again after a finished close disabled it.
 	/// </summary>
 	public void setOpen()
 	{
+		enabled = true;
 		closing = false;
 		opening = true;
 	}

@@ -10,7 +10,7 @@ public class GolfBouncers : MonoBehaviour {
 	void OnTriggerExit(Collider e)
 	{
 		// Only the car's undertray leaving the trigger pops the bouncer.
-		if(e.collider.name != "undertray")
+		if(e.name != "undertray")
 			return;
 
 		goUp ();

@@ -26,7 +26,7 @@ public class GolfTeleport : MonoBehaviour
     {
         // Only the collider named frontcol counts, so a car enters once instead of once per
         // collider.
-        if (e.collider.name != "frontcol")
+        if (e.name != "frontcol")
             return;
 
 
@@ -55,7 +55,7 @@ public class GolfTeleport : MonoBehaviour
             }
             // The sound is delayed slightly and plays from the destination's AudioSource, so the
             // destination needs one.
-            if (GetComponent<AudioSource>())
+            if (teleportLocation.GetComponent<AudioSource>())
                 Invoke("playSound", 0.125f);
 
         }

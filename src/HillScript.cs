@@ -4,7 +4,7 @@ using UnityEngine;
 /// The zone players hold. It registers itself with the king-of-the-hill mode when it wakes.
 /// </summary>
 public class HillScript : Photon.MonoBehaviour {
-	HillScript Instance;
+	static HillScript Instance;
 	KingOfTheHillMode modeControl;
 
 	[SerializeField]

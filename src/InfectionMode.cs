@@ -201,7 +201,7 @@ public class InfectionMode : BaseMode
 							nearestPlayer = target;
 						else
 						{
-							if (Vector3.Distance(player.transform.position, target.transform.position) < Vector3.Distance(player.transform.position, nearestPlayer.transform.position))
+							if (player != null && Vector3.Distance(player.transform.position, target.transform.position) < Vector3.Distance(player.transform.position, nearestPlayer.transform.position))
 								nearestPlayer = target;
 						}
 					}	
@@ -232,7 +232,7 @@ public class InfectionMode : BaseMode
 			
 			GameObject[] enemies = GameObject.FindGameObjectsWithTag("EnemyCar");
 			// The local car is appended so effects and survivor counting cover every car, ours
-			// included.
+			// included; while it is absent the slot stays null and is skipped.
 			System.Array.Resize(ref enemies, enemies.Length+1);
 			enemies[enemies.Length-1] = GameObject.FindGameObjectWithTag("PlayerCar");
 			
@@ -255,7 +255,7 @@ public class InfectionMode : BaseMode
 			{
 				foreach (GameObject target in enemies)
 				{
-					PhotonView pv = target.GetPhotonView();
+					PhotonView pv = target != null ? target.GetPhotonView() : null;
 					if (pv != null)
 					{
 						if (((PlayerState)((byte)pv.owner.customProperties["state"])).ToString().Contains("Zombie"))

@@ -90,9 +90,9 @@ public class KingOfTheHillMode : BaseMode
 			}
 			if (countDown <= 0)
 			{
-				localPlayerInZone = false;	
 				if(PhotonNetwork.isMasterClient)
 				{
+					localPlayerInZone = false;
 					hillTriggered = false;				
 					PhotonNetwork.player.SetScore((int)playerScore);
 					theHill.MoveHill(CurrentMap.GetKingZone(ref zoneArray));

@@ -13,7 +13,7 @@ public class MonsterMouthTrigger : MonoBehaviour
     void OnTriggerEnter(Collider e)
     {
         // Both teeth animators must be assigned. Only the front collider starts the bite.
-        if (e.collider.name != "frontcol" || teeth1 == null || teeth2 == null)
+        if (e.name != "frontcol" || teeth1 == null || teeth2 == null)
             return;
 
         teeth1.Play(0);

@@ -130,6 +130,20 @@ public class MultiplayerVehicleData : Photon.MonoBehaviour {
 		{
 			_rb.MovePosition (transform.right * 1000 * Time.deltaTime);
 		}
+
+		// While blinking the renderers flip every tenth of a second until the timer runs out.
+		if (blinking)
+		{
+			_blinkTimer -= Time.deltaTime;
+			_tempBlinkTimer -= Time.deltaTime;
+			if (_tempBlinkTimer <= 0)
+			{
+				_tempBlinkTimer = 0.1f;
+				BlinkRenderers();
+			}
+			if (_blinkTimer <= 0)
+				BlinkEnd();
+		}
 	}
 	
 	private void BlinkRenderers()

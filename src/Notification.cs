@@ -526,6 +526,7 @@ public class Notification : MonoBehaviour
         BuyPaintEvent = null;
         RateAppScreen = false;
         EnjoyAppScreen = true;
+        LeftButton.defaultColor = ButtonColour;
 
         Title.text = "LEVEL UP!";
         MainBody.text = "Enjoying yourself?";
@@ -775,9 +776,9 @@ public class Notification : MonoBehaviour
         MainUIControler.Instance.CloseNote();
     }
     /// <summary>
-    /// Clear resets text, callbacks and the 3D display but leaves the panel visible. It leaves
-    /// EnjoyAppScreen, isPremium and isAmazon as they are, so callers that need those values set
-    /// them after calling Clear.
+    /// Clear resets text, callbacks, both rating flags and the 3D display but leaves the panel
+    /// visible. It leaves isPremium and isAmazon as they are, and callers that need a rating flag
+    /// set it after calling Clear.
     /// </summary>
     private void Clear()
     {
@@ -796,6 +797,7 @@ public class Notification : MonoBehaviour
         BuyPatternEvent = null;
         BuyPaintEvent = null;
         RateAppScreen = false;
+        EnjoyAppScreen = false;
         LoadingIcon.SetActive(false);
         Stars.SetActive(false);
         // Only one display object is tracked. It is destroyed here so a car or coin from an

@@ -146,7 +146,7 @@ public class RandomMatchmaker : Photon.MonoBehaviour
 	
 	public void NextModeType()
 	{
-		if (CurrentServerType < (ModeType)Enum.GetNames(typeof(ModeType)).Length) CurrentServerType = CurrentServerType + 1;
+		if (CurrentServerType < (ModeType)(Enum.GetNames(typeof(ModeType)).Length - 2)) CurrentServerType = CurrentServerType + 1;
 		else CurrentServerType = ModeType.Random;
 		Debug.Log ("number of players: " + PhotonNetwork.countOfPlayers);
 	}

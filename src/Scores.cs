@@ -106,11 +106,11 @@ public class Scores {
 			case ModeType.EnduranceRaceMode:
 				return "enduranceScore";
 			case ModeType.FlagMode:
-				return "flagBest";
+				return "FlagBest";
 			case ModeType.FreeRoam:
 				return "HighScore";
 			case ModeType.InfectionMode:
-				return "infectionZombieWins";
+				return "InfectionZombieWins";
 		}
 		
 		return string.Empty;

@@ -19,7 +19,7 @@ public class StuntMode : BaseMode
     {
         base.BeginMode();
 
-        targetScript = ControlScript.Instance.newVehicle.GetComponent<VehicleParent>();
+        targetScript = ControlScript.Instance.newVehicle != null ? ControlScript.Instance.newVehicle.GetComponent<VehicleParent>() : null;
 
         displayScore = 0;
         photonScore = 0;
@@ -48,6 +48,7 @@ public class StuntMode : BaseMode
             {
                 targetScript = ControlScript.Instance.newVehicle.GetComponent<VehicleParent>();
                 targetScript.setStuntMode(true);
+                ControlScript.Instance.isStunt = true;
             }
             else
             {

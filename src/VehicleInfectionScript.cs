@@ -18,7 +18,8 @@ public class VehicleInfectionScript : Photon.MonoBehaviour, IVehicleModeInfo
 	void Awake()
 	{
 		go = GameObject.Find ("ModeManagers");
-		gameMode = go.GetComponent<InfectionMode> ();
+		if (go)
+			gameMode = go.GetComponent<InfectionMode> ();
 		// Retries every 0.5 seconds until the InfectionMode is found, then cancels itself.
 		InvokeRepeating("GetGameMode", 0.0f, 0.5f);
 	}
@@ -54,7 +55,8 @@ public class VehicleInfectionScript : Photon.MonoBehaviour, IVehicleModeInfo
 		if (!gameMode) 
 		{
 			go = GameObject.Find ("ModeManagers");
-			gameMode = go.GetComponent<InfectionMode> ();
+			if (go)
+				gameMode = go.GetComponent<InfectionMode> ();
 		}
 		else
 		{

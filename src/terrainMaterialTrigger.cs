@@ -11,7 +11,7 @@ public class terrainMaterialTrigger : MonoBehaviour {
     /// </summary>
     void OnTriggerEnter(Collider e)
     {
-        if(e.collider.name != "frontcol")
+        if(e.name != "frontcol")
             return;
 
         // Outside a Photon room any car counts. In a room only the car tagged PlayerCar counts,
@@ -28,7 +28,7 @@ public class terrainMaterialTrigger : MonoBehaviour {
 
 	void OnTriggerExit(Collider e)
 	{
-		if(e.collider.name != "frontcol")
+		if(e.name != "frontcol")
 			return;
 		
 		if(!PhotonNetwork.inRoom){

@@ -74,6 +74,8 @@ public class GarageTests
         Assert.Equal("White", Published["pattern"]);
         Assert.Equal((byte)PlayerState.Idle, Published["state"]);
         Assert.Equal(1, Published["playerLevel"]);
+        player.Do("tap 001 ButtonPressedResutls", "wait 1");
+        Assert.Equal(1, Published["currentCar"]);
         TestGame.NoException();
     }
 

@@ -49,6 +49,12 @@ public class LobbyTests
         Assert.StartsWith("Mode Description:\nPick up", TestGame.Label("ModeList/ModeDiscrption"));
         Assert.Contains("Stars Wins: 3", TestGame.Label("ModeList/ModeStats"));
         Assert.Equal(ModeType.StarMode, RandomMatchmaker.Instance.CurrentServerType);
+        // Next after the last lobby mode wraps to Random, as Previous wraps the other way.
+        p.Do("tap Managers ChangeServerMode RaceMode", "tap Managers NextModeType");
+        Assert.Equal(ModeType.Random, RandomMatchmaker.Instance.CurrentServerType);
+        p.Do("tap Managers PreviousModeType");
+        Assert.Equal(ModeType.RaceMode, RandomMatchmaker.Instance.CurrentServerType);
+        p.Do("tap Lobby OpenCoin Coin");
         // The selected mode tapped again builds its room list.
         p.Do("tap Lobby OpenCoin Coin");
         Assert.Equal(new[] { "Alpha\nStarMode  2/6", "Gamma\nStarMode  1/6", "Host Game", "Back" }, Rooms());
@@ -150,6 +156,13 @@ public class LobbyTests
         Assert.InRange(Application.loadedLevel, 2, 19);
         Assert.NotNull(Object.FindObjectOfType<MapController>());
         Assert.Same(PhotonController.Instance.playerCar, GameObject.FindGameObjectWithTag("PlayerCar"));
+        // A blink moves the car to layer 18 for its time, then puts it back with its paint shown.
+        GameObject car = PhotonController.Instance.playerCar;
+        p.Do("tap PhotonStuntCar(Clone) BlinkStart 1", "wait 0.5");
+        Assert.True(car.GetComponent<MultiplayerVehicleData>().blinking);
+        p.Do("wait 0.6");
+        Assert.False(car.GetComponent<MultiplayerVehicleData>().blinking);
+        Assert.All(car.GetComponentsInChildren<MeshRenderer>(), r => Assert.True(r.enabled));
 
         // Another client's room: we follow its master's scene and spawn there.
         p = TestGame.Boot();

@@ -153,6 +153,8 @@ public class MenuTests
     public void LevelUpAsksToRateAndRemembersTheAnswer()
     {
         Player player = TestGame.Boot();
+        // A closed not-enough-credits popup (its left button blue for the shop) comes first.
+        player.Do("tap UIRoot GoToGarage", "wait 1", "tap 003 ButtonPresed", "tap Notification LeftButtonEvent", "tap Notification RightButtonEvent");
         player.Do("tap ControlScript GiveEXP 100");
         Assert.Equal("LEVEL UP!", TestGame.Note("Title"));
         player.Do("tap Notification LeftButtonEvent");

@@ -38,8 +38,9 @@ public class PropsTests
         Vector3 up = Get<Transform>("Windmill").rotation * Vector3.up, want = Quaternion.Euler(t * 10, 0, 0) * Vector3.up;
         Assert.True((up - want).magnitude < 0.01f, up + " " + want);
         Assert.Equal(t * 20 % 360, Get<Transform>("SyncRotation").eulerAngles.y, 0);
-        // The wall replays the 250 units of time above 100 on top of its own 10 a second.
-        Assert.InRange(Get<Transform>("BoxingWall").localPosition.x, 100f, 110f);
+        // The wall replays the 250 s above 100 frame by frame, as its Update steps: out to +167
+        // and most of the way back.
+        Assert.InRange(Get<Transform>("BoxingWall").localPosition.x, -150f, -140f);
         TestGame.NoException();
     }
 
@@ -78,6 +79,10 @@ public class PropsTests
         p.Do("wait 3");
         Assert.InRange(garage.door.transform.localPosition.x, 1.4f, 1.54f);
         Assert.False(garage.enabled);
+        Drive(p, 230);
+        p.Do("wait 3");
+        Assert.InRange(garage.door.transform.localPosition.x, 3.98f, 4.1f);
+        Drive(p, 0, 0);
 
         Transform cam = Get<Transform>("Main Camera");
         Drive(p, 250);
@@ -123,7 +128,7 @@ public class PropsTests
 
         Drive(p, -150);
         Assert.False(Get<MeshRenderer>("SandCastle").enabled);
-        Assert.False(Get<ParticleSystem>("Dust").enableEmission);
+        Assert.True(Get<ParticleSystem>("Dust").enableEmission);
 
         Rigidbody shark = Get<Rigidbody>("Shark");
         Drive(p, 50);
