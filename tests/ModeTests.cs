@@ -30,9 +30,12 @@ public class ModeTests
     {
         Player player = Round(ModeType.StarMode, "Bob");
         int budget = RandomMatchmaker.Instance.gameMap.spawningCoins;
-        player.Do("wait 5");
+        // Parked outside the coin area, so no coin lands on the car by chance.
+        player.Do("move PhotonStuntCar(Clone) 200 1 200", "wait 5");
         string[] wave = Tagged("Coin").Select(c => c.name).OrderBy(n => n).ToArray();
         Assert.Equal(new[] { "BronzeCoin(Clone)", "BronzeCoin(Clone)", "BronzeCoin(Clone)", "GoldCoin(Clone)", "SilverCoin(Clone)", "SilverCoin(Clone)" }, wave);
+        // One of each, set apart outside the coin area, so the car takes one coin at a time.
+        player.Do("move GoldCoin(Clone) 100 1 0", "move SilverCoin(Clone) 110 1 0", "move BronzeCoin(Clone) 120 1 0");
         // A remote car on a coin takes nothing here.
         player.Do("move Car-Bob GoldCoin(Clone)");
         Assert.Equal(6, Tagged("Coin").Length);
