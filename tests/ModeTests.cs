@@ -60,11 +60,13 @@ public class ModeTests
         Player player = Round(ModeType.FlagMode, "Bob");
         player.Do("wait 1");
         Assert.Single(Object.FindObjectsOfType<FlagScript>());
+        // Counted from here: the flag's random place may have been on the car already.
+        int start = Score();
         player.Do("move PhotonStuntCar(Clone) PhotonFlag(Clone)", "wait 3");
-        Assert.InRange(Score(), 2, 3);
+        Assert.InRange(Score() - start, 2, 3);
         // Bob's car (not ours) on the flag does not take it from us.
         player.Do("move Car-Bob PhotonFlag(Clone)", "wait 2");
-        Assert.InRange(Score(), 4, 5);
+        Assert.InRange(Score() - start, 4, 5);
         // The flag goes at the end, before the results pay: Bob ends one point behind.
         player.Do("wait 170");
         while (Object.FindObjectsOfType<FlagScript>().Length > 0)
