@@ -7,8 +7,8 @@ public struct CollisionData {
 	public int viewID;
 	public double time;
 
-	public CollisionData(int ID, double Time) {
+	public CollisionData(int ID, double hitTime) {
 		viewID = ID;
-		time = Time;
+		time = hitTime;
 	}
 }

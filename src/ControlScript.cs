@@ -241,12 +241,12 @@ public class ControlScript : MonoBehaviour
         // Save data must be loaded before the premium item is queried, otherwise the owned state
         // would come back stale.
         SaveGameHandler.instance.LoadData();
-        Owned testCarOwn = SaveGameHandler.instance.GetPremiumItem("UnlockedPremiumVersion");
+        Owned premiumUnlock = SaveGameHandler.instance.GetPremiumItem("UnlockedPremiumVersion");
         // This check runs again in Start; both set unlockedPremiumVersion only when the item
         // reports bought, and never clear it.
-        if (!testCarOwn.Equals(null))
+        if (!premiumUnlock.Equals(null))
         {
-            if (testCarOwn.bought)
+            if (premiumUnlock.bought)
             {
                 unlockedPremiumVersion = true;
             }
@@ -375,10 +375,10 @@ public class ControlScript : MonoBehaviour
             camScript = cam.GetComponent<CameraScript>();
         }
 
-        Owned testCarOwn = SaveGameHandler.instance.GetPremiumItem("UnlockedPremiumVersion");
-        if (!testCarOwn.Equals(null))
+        Owned premiumUnlock = SaveGameHandler.instance.GetPremiumItem("UnlockedPremiumVersion");
+        if (!premiumUnlock.Equals(null))
         {
-            if (testCarOwn.bought)
+            if (premiumUnlock.bought)
             {
                 unlockedPremiumVersion = true;
             }
@@ -844,10 +844,10 @@ public class ControlScript : MonoBehaviour
     {
         // Expects an object named "ActualTurret" holding a EvtenoTurret in the scene, which is
         // only the case for the tank vehicle.
-        GameObject EvtenoTurretGO = GameObject.Find("ActualTurret");
-        EvtenoTurret ATurret = EvtenoTurretGO.GetComponent<EvtenoTurret>();
+        GameObject turretObject = GameObject.Find("ActualTurret");
+        EvtenoTurret turret = turretObject.GetComponent<EvtenoTurret>();
 
-        ATurret.Fire();
+        turret.Fire();
     }
 
     public void startMultiPlayer()

@@ -136,20 +136,20 @@ public class GarageControler : MonoBehaviour {
         }
     }
 
-	public UIVehicleicon getIcon(Vehicles VehicletoGet, Transform trans = null,bool rotation = true)
+	public UIVehicleicon getIcon(Vehicles VehicletoGet, Transform trans = null,bool worldPositionStays = true)
 	{
-		return SpawIcon(VehicletoGet, trans, rotation);
+		return SpawIcon(VehicletoGet, trans, worldPositionStays);
 	}
-	public UIVehicleicon getIcon(int VehicletoGet, Transform trans = null, bool rotation = true)
+	public UIVehicleicon getIcon(int VehicletoGet, Transform trans = null, bool worldPositionStays = true)
 	{
 		Vehicles tempEnum = ControlScript.Instance.carData.GetCarFromID(VehicletoGet).GetVehicleType;
-		return SpawIcon(tempEnum, trans, rotation);
+		return SpawIcon(tempEnum, trans, worldPositionStays);
 	}
 
 	/// <summary>
 	/// An unknown vehicle falls back to a copy of icons[0] marked not Valid.
 	/// </summary>
-	private UIVehicleicon SpawIcon(Vehicles VehicletoGet, Transform trans = null, bool rotation = true)
+	private UIVehicleicon SpawIcon(Vehicles VehicletoGet, Transform trans = null, bool worldPositionStays = true)
 	{
 		foreach (UIVehicleicon temp in icons)
 		{
@@ -158,7 +158,7 @@ public class GarageControler : MonoBehaviour {
 				UIVehicleicon holder = Instantiate(temp) as UIVehicleicon;
 				if (trans != null)
 				{
-					holder.SetParent(trans,rotation);
+					holder.SetParent(trans,worldPositionStays);
 				}
 				return holder;
 			}
@@ -167,7 +167,7 @@ public class GarageControler : MonoBehaviour {
 		tempicon.Valid = false;
 		if (trans != null)
 		{
-			tempicon.SetParent(trans, rotation);
+			tempicon.SetParent(trans, worldPositionStays);
 		}
 		return tempicon;
 

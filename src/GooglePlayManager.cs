@@ -133,9 +133,9 @@ public class GooglePlayManager : MonoBehaviour
     /// <summary>
     /// Unlike ShowLeaderboard, this skips both the Amazon and the sign-in checks.
     /// </summary>
-    public static void OpenLeaderBoard(string LeaderBorad)
+    public static void OpenLeaderBoard(string leaderboardID)
     {
-        PlayGamesPlatform.Instance.ShowLeaderboardUI(LeaderBorad);
+        PlayGamesPlatform.Instance.ShowLeaderboardUI(leaderboardID);
     }
 
     public static void Logout()
@@ -143,11 +143,11 @@ public class GooglePlayManager : MonoBehaviour
         PlayGamesPlatform.Instance.SignOut();
         // Static method, so it looks up a scene instance to reset the label; with none present
         // only the sign-out happens.
-        GooglePlayManager t = GameObject.FindObjectOfType<GooglePlayManager>();
-        if (t != null)
+        GooglePlayManager manager = GameObject.FindObjectOfType<GooglePlayManager>();
+        if (manager != null)
         {
-            t._loginText.text = "Login to Google Play to access cloud storage, achievements and Leaderboards.";
-            t._avatar.mainTexture = null;
+            manager._loginText.text = "Login to Google Play to access cloud storage, achievements and Leaderboards.";
+            manager._avatar.mainTexture = null;
         }
     }
 

@@ -172,9 +172,9 @@ public class InGameUI : MonoBehaviour
         FpsLabel.text = fps + " FPS";
     }
 
-    public void UpdateAirTimer(float Time, bool Crashed, int Combo, AirPhase CurrentPhase)
+    public void UpdateAirTimer(float airTime, bool Crashed, int Combo, AirPhase CurrentPhase)
     {
-        AirLabel.text = Crashed ? "Crashed!" : "Air: " + Time.ToString("0.0") + "s x" + Combo;
+        AirLabel.text = Crashed ? "Crashed!" : "Air: " + airTime.ToString("0.0") + "s x" + Combo;
     }
 
     public void UpdateInAirScore(float tempScore, float Multiplier, bool Crashed)

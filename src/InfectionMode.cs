@@ -84,15 +84,15 @@ public class InfectionMode : BaseMode
 	/// report for an ID is stored and returns false, and the matching second report consumes it and
 	/// returns true.
 	/// </summary>
-	public bool CheckCollisionList(int ID, double Time)
+	public bool CheckCollisionList(int ID, double hitTime)
 	{
 		try{
 			for (int i = 0; i < colData.Count; i++)
 			{
 				if (colData[i].viewID == ID)
 				{
-					Debug.Log( "T1: "+Time+ "\t" + "T2: " + colData[i].time + "\t" + "Time difference: " + (Time - colData[i].time) + " seconds.");
-					if (Time-colData[i].time<1.5)
+					Debug.Log( "T1: "+hitTime+ "\t" + "T2: " + colData[i].time + "\t" + "Time difference: " + (hitTime - colData[i].time) + " seconds.");
+					if (hitTime-colData[i].time<1.5)
 					{
 						Debug.Log("Hit detected and accpeted.  Removing collision data.");
 						// A stale entry for the same ID is dropped, and the index is stepped back
@@ -109,7 +109,7 @@ public class InfectionMode : BaseMode
 				}
 			}
 			Debug.Log("Adding new collision data to list");
-			colData.Add(new CollisionData(ID,Time));
+			colData.Add(new CollisionData(ID,hitTime));
 			return false;
 		}
 		catch (System.Exception e){return false;}
@@ -226,7 +226,7 @@ public class InfectionMode : BaseMode
 	{
 		if (ModeActive)
 		{
-			int tempCounter = 0;
+			int survivorCount = 0;
 			PhotonPlayer player = playerAndUpdatedProps[0] as PhotonPlayer;
             ExitGames.Client.Photon.Hashtable props = playerAndUpdatedProps[1] as ExitGames.Client.Photon.Hashtable;
 			
@@ -266,7 +266,7 @@ public class InfectionMode : BaseMode
 						}
 						else
 						{
-							tempCounter ++;
+							survivorCount ++;
 							target.transform.Find("ZombieEffect").gameObject.SetActive(false);
 						}
 					}
@@ -284,7 +284,7 @@ public class InfectionMode : BaseMode
 				}
 				
 				// When no survivor car is left, the timer is ended early as a zombie win.
-				if (tempCounter == 0)
+				if (survivorCount == 0)
 				{
 					zombiesWin = true;
 					modeTimer = -1;
@@ -293,11 +293,11 @@ public class InfectionMode : BaseMode
 				// survivor count.
 				if ((byte)PhotonNetwork.player.customProperties["state"] == 2)
 				{
-					LocalPosition = PhotonNetwork.playerList.Length - tempCounter;
+					LocalPosition = PhotonNetwork.playerList.Length - survivorCount;
 				}
 				else
 				{
-					LocalPosition = tempCounter;
+					LocalPosition = survivorCount;
 				}
 			}
 			// Any property change makes the cached top-score text stale.
@@ -340,15 +340,15 @@ public class InfectionMode : BaseMode
 	public override string GetScorelist()
 	{
 		if (ModeActive){
-			string StatusMenuPLayersLable = "Status - Players:";
+			string scorelist = "Status - Players:";
 			for (int i =0;i< PhotonNetwork.playerList.Length;i++)
 			{
 				if (PhotonNetwork.playerList[i].name == string.Empty)
-					StatusMenuPLayersLable += "\n" + ((PlayerState)((byte)PhotonNetwork.playerList[i].customProperties["state"])).ToString() + " - Guest" + i.ToString() + " [Lv" + PhotonNetwork.playerList[i].customProperties["playerLevel"] + "]";
+					scorelist += "\n" + ((PlayerState)((byte)PhotonNetwork.playerList[i].customProperties["state"])).ToString() + " - Guest" + i.ToString() + " [Lv" + PhotonNetwork.playerList[i].customProperties["playerLevel"] + "]";
 				else
-					StatusMenuPLayersLable += "\n" + ((PlayerState)((byte)PhotonNetwork.playerList[i].customProperties["state"])).ToString() + " - " + PhotonNetwork.playerList[i].name + " [Lv" + PhotonNetwork.playerList[i].customProperties["playerLevel"] + "]";
+					scorelist += "\n" + ((PlayerState)((byte)PhotonNetwork.playerList[i].customProperties["state"])).ToString() + " - " + PhotonNetwork.playerList[i].name + " [Lv" + PhotonNetwork.playerList[i].customProperties["playerLevel"] + "]";
 			}
-			return StatusMenuPLayersLable;
+			return scorelist;
 			}
 		return base.GetScorelist();
 	}
@@ -357,23 +357,23 @@ public class InfectionMode : BaseMode
 	{
 		base.PlayerDisconnected();
 		
-		int tempZombie = 0;
-		int tempNonZombie = 0;
+		int survivorCount = 0;
+		int zombieCount = 0;
 		for (int i =0;i< PhotonNetwork.playerList.Length;i++)
 		{
 			if ((byte)PhotonNetwork.playerList[i].customProperties["state"] == 2)
-				tempZombie ++;
+				survivorCount ++;
 			else
-				tempNonZombie ++;
+				zombieCount ++;
 		}
-		// After a leave, if no survivors remain, the round ends as a survivor loss; if no zombies
-		// remain, it ends with zombiesWin true.
-		if (tempNonZombie == 0)
+		// After a leave, if no zombies remain, the round ends with zombiesWin false; if no
+		// survivors remain, it ends with zombiesWin true.
+		if (zombieCount == 0)
 		{
 			zombiesWin = false;
 			modeTimer = -1;
 		}
-		else if (tempZombie == 0)
+		else if (survivorCount == 0)
 		{
 			zombiesWin = true;
 			modeTimer = -1;
@@ -393,9 +393,9 @@ public class InfectionMode : BaseMode
 	/// </summary>
 	protected override PhotonPlayer[] SortPlayers()
 	{
-		List<PhotonPlayer> tempSurvivor = new List<PhotonPlayer>();
-		List<PhotonPlayer> tempZombie = new List<PhotonPlayer>();
-		bool zombieExists = false;
+		List<PhotonPlayer> zombies = new List<PhotonPlayer>();
+		List<PhotonPlayer> survivors = new List<PhotonPlayer>();
+		bool localIsSurvivor = false;
 		foreach (PhotonPlayer player in PhotonNetwork.playerList)
 		{
 			if ((byte)player.customProperties["state"] == 2)
@@ -404,31 +404,31 @@ public class InfectionMode : BaseMode
 				// placed at the front of the other group.
 				if (player.isLocal)
 				{
-					zombieExists = true;
-					tempZombie.Insert(0, player);
+					localIsSurvivor = true;
+					survivors.Insert(0, player);
 				}
 				else
-					tempZombie.Add(player);
+					survivors.Add(player);
 			}
 			else if ((byte)player.customProperties["state"] == 1)
 			{
-				tempSurvivor.Insert(0, player);
+				zombies.Insert(0, player);
 			}
 			else
-				tempSurvivor.Add(player);
+				zombies.Add(player);
 		}
 		
-		if (zombieExists)
+		if (localIsSurvivor)
 		{
-			LocalPosition = tempSurvivor.Count;
-			tempSurvivor.AddRange(tempZombie);
-			return tempSurvivor.ToArray();
+			LocalPosition = zombies.Count;
+			zombies.AddRange(survivors);
+			return zombies.ToArray();
 		}
 		else
 		{	
-			LocalPosition = tempZombie.Count;
-			tempZombie.AddRange(tempSurvivor);
-			return tempZombie.ToArray();
+			LocalPosition = survivors.Count;
+			survivors.AddRange(zombies);
+			return survivors.ToArray();
 		}
 		
 	}

@@ -13,7 +13,7 @@ public class KingOfTheHillMode : BaseMode
 	private bool hillTriggered, localPlayerInZone;
 	private float playerScore;
 	private float playerScoreTime;
-	private int zoneArray;
+	private int zoneIndex;
 	private Vector3 CahedPosition;
 	
 	public override void BeginMode()
@@ -31,7 +31,7 @@ public class KingOfTheHillMode : BaseMode
 		// Late joiners look up the zone the hill is already in, so the next move does not repeat
 		// it.
 		if (JoinedGame)
-			zoneArray = CurrentMap.CheckKing(theHill.transform.parent);
+			zoneIndex = CurrentMap.CheckKing(theHill.transform.parent);
 	}
 		
 	public override void Finished (bool winsync = false)
@@ -50,10 +50,10 @@ public class KingOfTheHillMode : BaseMode
 		theHill = hillScript;
 		if (PhotonNetwork.isMasterClient)
 		{
-		// The master picks a random starting zone between 0 and 3; GetKingZone advances zoneArray
+		// The master picks a random starting zone between 0 and 3; GetKingZone advances zoneIndex
 		// by reference.
-		zoneArray = Random.Range(0,4);
-		theHill.MoveHill(CurrentMap.GetKingZone( ref zoneArray));
+		zoneIndex = Random.Range(0,4);
+		theHill.MoveHill(CurrentMap.GetKingZone( ref zoneIndex));
 		}
 		// The one-second delay lets the hill's move settle before the arrow and the cached
 		// position read it.
@@ -95,7 +95,7 @@ public class KingOfTheHillMode : BaseMode
 					localPlayerInZone = false;
 					hillTriggered = false;				
 					PhotonNetwork.player.SetScore((int)playerScore);
-					theHill.MoveHill(CurrentMap.GetKingZone(ref zoneArray));
+					theHill.MoveHill(CurrentMap.GetKingZone(ref zoneIndex));
 					CahedPosition = theHill.transform.position;
 					theHill.Refresh();
 				}
@@ -143,7 +143,7 @@ public class KingOfTheHillMode : BaseMode
 	public override void PlayerDisconnected()
 	{
 		base.PlayerDisconnected();
-		zoneArray = CurrentMap.CheckKing(theHill.transform.parent);
+		zoneIndex = CurrentMap.CheckKing(theHill.transform.parent);
 	}
 	
 	public void triggerCountDown(Collider trigger = null)

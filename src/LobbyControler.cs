@@ -419,9 +419,9 @@ public class LobbyControler : MonoBehaviour {
     /// </summary>
     public void SetVersion(string VersionNumber, string region, bool contected = true) {
         if (contected) {
-            string GUI = "v" + VersionNumber + " (" + region + ")";
+            string versionText = "v" + VersionNumber + " (" + region + ")";
             foreach (UILabel lable in ServerLabels) {
-                lable.text = GUI;
+                lable.text = versionText;
             }
         } else {
             foreach (UILabel lable in ServerLabels) {

@@ -917,9 +917,9 @@ public class MainUIControler : MonoBehaviour
         GameUI.UpdateFps(fps);
     }
 
-    public void UpdateAirTimer(float Time, bool Crashed, int Combo, AirPhase CurrentPhase)
+    public void UpdateAirTimer(float airTime, bool Crashed, int Combo, AirPhase CurrentPhase)
     {
-        GameUI.UpdateAirTimer(Time, Crashed, Combo, CurrentPhase);
+        GameUI.UpdateAirTimer(airTime, Crashed, Combo, CurrentPhase);
     }
 
     public void UpdateInAirScore(float tempScore,float Multiplier, bool Crashed = false)

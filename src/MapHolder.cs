@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Picks and loads arena scenes; randmo is the position in the map rotation, -1 when the current
+/// Picks and loads arena scenes; rotationIndex is the position in the map rotation, -1 when the current
 /// scene is not a rotation map.
 /// </summary>
 public class MapHolder : MonoBehaviour {
@@ -14,7 +14,7 @@ public class MapHolder : MonoBehaviour {
     /// <summary>
     /// Rotation index 0..13 matching GetMapFromID, or -1 to pick a random start next time.
     /// </summary>
-    private int randmo = -1;
+    private int rotationIndex = -1;
 
     /// <summary>
     /// Random.Range with int bounds excludes the max, so picks run 0..10 and never start on the
@@ -31,8 +31,8 @@ public class MapHolder : MonoBehaviour {
     {
         // Loads only when the target differs from the current scene; choosing the same map does
         // nothing.
-        int currentMap = GetMapID(NewMap);
-        if (currentMap != Application.loadedLevel)
+        int sceneIndex = GetMapID(NewMap);
+        if (sceneIndex != Application.loadedLevel)
         {
 
             // Networked objects are cleared first so none carry over into the new scene.
@@ -40,7 +40,7 @@ public class MapHolder : MonoBehaviour {
 
             // Lets the other clients in the room follow the level load.
             PhotonNetwork.automaticallySyncScene = true;
-            PhotonNetwork.LoadLevel(currentMap);
+            PhotonNetwork.LoadLevel(sceneIndex);
 
             AchievementTriggerManager.Instance.CurrentMap = NewMap;
         }
@@ -52,131 +52,131 @@ public class MapHolder : MonoBehaviour {
     /// </summary>
     public static int GetMapID(MapSelection NewMap)
     {
-        int currentMap = 1;
+        int sceneIndex = 1;
         switch (NewMap)
         {
             case MapSelection.Pinball:
-                currentMap = 2;
+                sceneIndex = 2;
                 break;
             case MapSelection.Bowling:
-                currentMap = 3;
+                sceneIndex = 3;
                 break;
             case MapSelection.TankTrack:
-                currentMap = 4;
+                sceneIndex = 4;
                 break;
             case MapSelection.ClassicMap:
-                currentMap = 5;
+                sceneIndex = 5;
                 break;
             case MapSelection.BlockFort:
-                currentMap = 6;
+                sceneIndex = 6;
                 break;     
             case MapSelection.ShoppingMall:
-                currentMap = 7;
+                sceneIndex = 7;
                 break;           
             case MapSelection.Coliseum:
-                currentMap = 8;
+                sceneIndex = 8;
                 break;
             case MapSelection.Airport:
-                currentMap = 9;
+                sceneIndex = 9;
                 break;
             case MapSelection.RaceTrack:
-                currentMap = 10;
+                sceneIndex = 10;
                 break;
             case MapSelection.GreenHillPark:
-                currentMap = 11;
+                sceneIndex = 11;
                 break;
             case MapSelection.Port:
-                currentMap = 12;
+                sceneIndex = 12;
                 break;
             case MapSelection.AircraftCarrier:
-                currentMap = 13;
+                sceneIndex = 13;
                 break;
             case MapSelection.Town:
-                currentMap = 14;
+                sceneIndex = 14;
                 break;
             case MapSelection.Farm:
-                currentMap = 15;
+                sceneIndex = 15;
                 break;
             case MapSelection.IceCap:
-                currentMap = 16;
+                sceneIndex = 16;
                 break;
             case MapSelection.UnderWater:
-                currentMap = 17;
+                sceneIndex = 17;
                 break;
             case MapSelection.Office:
-                currentMap = 18;
+                sceneIndex = 18;
                 break;
             case MapSelection.Golf:
-                currentMap = 19;
+                sceneIndex = 19;
                 break;
             default:
                 Debug.LogError("Asked for nonexsistant sceen");
-                currentMap = 5;
+                sceneIndex = 5;
                 break;
         }
-        return currentMap;
+        return sceneIndex;
     }
 
     public static int GetRandom()
     {
         // Yields 1..10, so cases 0 and 11..14 are never reached; results range over scenes 6..15.
-        int returndid = Random.Range(1, maxLevel);
+        int sceneIndex = Random.Range(1, maxLevel);
 
-        switch (returndid)
+        switch (sceneIndex)
         {
         
             case 0:
-                returndid = 5;
+                sceneIndex = 5;
                 break;
             case 1:
-                returndid = 6;
+                sceneIndex = 6;
                 break;
             case 2:
-                returndid = 7;
+                sceneIndex = 7;
                 break;
             case 3:
-                returndid = 8;
+                sceneIndex = 8;
                 break;
             case 4:
-                returndid = 9;
+                sceneIndex = 9;
                 break;
             case 5:
-                returndid = 10;
+                sceneIndex = 10;
                 break;       
             case 6:
-                returndid = 11;
+                sceneIndex = 11;
                 break;          
             case 7:
-                returndid = 12;
+                sceneIndex = 12;
                 break;
             case 8:
-                returndid = 13;
+                sceneIndex = 13;
                 break;
             case 9:
-                returndid = 14;
+                sceneIndex = 14;
                 break;
             case 10:
-                returndid = 15;
+                sceneIndex = 15;
                 break;
             case 11:
-                returndid = 16;
+                sceneIndex = 16;
                 break;
             case 12:
-                returndid = 17;
+                sceneIndex = 17;
                 break;
             case 13:
-                returndid = 18;
+                sceneIndex = 18;
                 break;
             case 14:
-                returndid = 19;
+                sceneIndex = 19;
                 break;
 
             default:
                 Debug.LogError("Asked for nonexsistant sceen");
-                returndid = 5;
+                sceneIndex = 5;
                 break;
         }
-        return returndid;
+        return sceneIndex;
     }
 
     public IEnumerator LoadLevel(int mapnumber)
@@ -204,65 +204,65 @@ public class MapHolder : MonoBehaviour {
         switch (level)
         {
             case 1:
-                randmo = -1;
+                rotationIndex = -1;
                 break;
             case 2:
-                randmo = -1;
+                rotationIndex = -1;
                 break;
             case 3:
-                randmo = -1;
+                rotationIndex = -1;
                 break;
             case 4:
-                randmo = -1;
+                rotationIndex = -1;
                 break;
             case 5:
-                randmo = 0;
+                rotationIndex = 0;
                 break;
             case 6:
-                randmo = 1;
+                rotationIndex = 1;
                 break;
             case 7:
-                randmo = 2;
+                rotationIndex = 2;
                 break;
             case 8:
-                randmo = 3;
+                rotationIndex = 3;
                 break;
             case 9:
-                randmo = 4;
+                rotationIndex = 4;
                 break;
             case 10:
-                randmo = 5;
+                rotationIndex = 5;
                 break;
             case 11:
-                randmo = 6;
+                rotationIndex = 6;
                 break;
             case 12:
-                randmo = 7;
+                rotationIndex = 7;
                 break;
             case 13:
-                randmo = 8;
+                rotationIndex = 8;
                 break;
             case 14:
-                randmo = 9;
+                rotationIndex = 9;
                 break;
             case 15:
-                randmo = 10;
+                rotationIndex = 10;
                 break;
             case 16:
-                randmo = 11;
+                rotationIndex = 11;
                 break;
             case 17:
-                randmo = 12;
+                rotationIndex = 12;
                 break;
             case 18:
-                randmo = 13;
+                rotationIndex = 13;
                 break;
             case 19:
-                randmo = 14;
+                rotationIndex = 14;
                 break;
             default:
                 Debug.LogError("Asked for nonexsistant sceen");
-                randmo = -1;
+                rotationIndex = -1;
                 break;
         }
         PhotonPlayer pp = PhotonNetwork.player;
@@ -276,21 +276,21 @@ public class MapHolder : MonoBehaviour {
             return DebugMap;
         
         // Continue the rotation if it is running; otherwise start at a random position.
-        if (randmo >= 0)
-            randmo++;
+        if (rotationIndex >= 0)
+            rotationIndex++;
         else
-            randmo = Random.Range(0, maxLevel);
+            rotationIndex = Random.Range(0, maxLevel);
 
-        // An index past 13 wraps: ClassicMap is returned and randmo reset to 0. Golf at 14
+        // An index past 13 wraps: ClassicMap is returned and rotationIndex reset to 0. Golf at 14
         // therefore falls here too.
-        return GetMapFromID(randmo, true);
+        return GetMapFromID(rotationIndex, true);
     }
 
     public string getNextMapName()
     {
-        // Looks ahead without altering randmo; from -1 it names the ClassicMap, though the next
+        // Looks ahead without altering rotationIndex; from -1 it names the ClassicMap, though the next
         // pick would be random.
-        switch (GetMapFromID(randmo + 1, false))
+        switch (GetMapFromID(rotationIndex + 1, false))
         {        
             case MapSelection.ClassicMap:
                 return "Fog Arena";
@@ -364,7 +364,7 @@ public class MapHolder : MonoBehaviour {
                 return MapSelection.Office;
             default:
                 if (change)
-                    randmo = 0;
+                    rotationIndex = 0;
                 return MapSelection.ClassicMap;
         }
     }

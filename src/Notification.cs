@@ -270,7 +270,7 @@ public class Notification : MonoBehaviour
     /// </summary>
     public void OpenPurchaseErrorCoin(int difrence, string PurchaseName)
     {
-        string yu = "You need "+ difrence + " more credits to unlock the " + CustomPatternUI.SplitAtCaptial(PurchaseName);
+        string message = "You need "+ difrence + " more credits to unlock the " + CustomPatternUI.SplitAtCaptial(PurchaseName);
         LeftButton.gameObject.SetActive(true);
         RightButton.gameObject.SetActive(true);
         CloseButton.gameObject.SetActive(false);
@@ -285,7 +285,7 @@ public class Notification : MonoBehaviour
 
         // The buttons are only swapped for a single Close button while in a Photon room. Out of a
         // room, the left "buy coins" and right close buttons set above stay as they are.
-        OpenPurchaseError(yu, "Purchase Failed", "Not enough credits", PhotonNetwork.inRoom);
+        OpenPurchaseError(message, "Purchase Failed", "Not enough credits", PhotonNetwork.inRoom);
     }
     /// <summary>
     /// Clear does not change which buttons are shown, so the visibility that the caller sets

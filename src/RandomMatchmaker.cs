@@ -960,16 +960,16 @@ public class RandomMatchmaker : Photon.MonoBehaviour
 	
 	void ChangeMap(MapSelection newMap)
 	{
-		GameObject _currentCar = ControlScript.Instance.newVehicle;
+		GameObject playerCar = ControlScript.Instance.newVehicle;
 		nextMap = newMap;
 		
 		if (gameMap)
 		{
 			PositionTracker.Instance.WorldPositionToggle(false);
 			
-			if ( _currentCar != null)
+			if ( playerCar != null)
 			{
-				_currentCar.transform.parent = null;
+				playerCar.transform.parent = null;
 			}
 			
 			if (gameMode.ThisMode == nextGameMode) // The mode is the same, don't reload the mode script
@@ -1021,18 +1021,18 @@ public class RandomMatchmaker : Photon.MonoBehaviour
 		PhotonNetwork.Disconnect();
 	}
 
-	public void UpdateZombies(string taggedName = null, int taggedByPlayerID = 0)
+	public void UpdateZombies(string taggedName = null, int taggedPlayerID = 0)
 	{
 		if (taggedName != null)
 		{
 			string message = taggedName + "\nwas tagged!";
 			
-			if (taggedByPlayerID == PhotonNetwork.player.ID)
+			if (taggedPlayerID == PhotonNetwork.player.ID)
 			{
 				message = "You were tagged!";
 			}
 			
-			if (taggedByPlayerID == -1)
+			if (taggedPlayerID == -1)
 			{
 				message = taggedName + "\ntagged for suicide!";
 			}

@@ -22,10 +22,10 @@ public class Scores {
 	}
 	
 	/// <summary>
-	/// Overwrites the value and appends a new entry for an unknown key. Uploads only when save is
+	/// Overwrites the value and appends a new entry for an unknown key. Uploads only when upload is
 	/// true and the key maps to a leaderboard id.
 	/// </summary>
-	public void UpdateScore(string key, int value, bool save = true) {
+	public void UpdateScore(string key, int value, bool upload = true) {
 		int index = CheckKeyExists(key);
 		
 		if (index < 0) {
@@ -37,7 +37,7 @@ public class Scores {
         _scoreData[index].key = key;
         _scoreData[index].value = value;
 		
-		if(GetGoogleID(key) != string.Empty && save)
+		if(GetGoogleID(key) != string.Empty && upload)
 			GooglePlayManager.UploadScore(GetGoogleID(key), value);
 	}
 	
@@ -45,7 +45,7 @@ public class Scores {
 	/// Adds value, or subtracts it when AscendingScore is false. A new key starts at 0, so
 	/// IncrementScore("x", 5, false) stores -5.
 	/// </summary>
-	public void IncrementScore(string key, int value, bool AscendingScore = true, bool save = true) {
+	public void IncrementScore(string key, int value, bool AscendingScore = true, bool upload = true) {
 		int index = CheckKeyExists(key);
 		
 		if (index < 0) {
@@ -60,7 +60,7 @@ public class Scores {
 		else
 			_scoreData[index].value -= value;
 		
-		if(GetGoogleID(key) != string.Empty && save)
+		if(GetGoogleID(key) != string.Empty && upload)
 				GooglePlayManager.UploadScore(GetGoogleID(key), _scoreData[index].value);
 	}
 	

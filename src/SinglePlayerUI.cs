@@ -20,8 +20,8 @@ public class SinglePlayerUI : MenuPanel
         if (car < 0 || !map)
             return;
         ControlScript control = ControlScript.Instance;
-        string name = control.GetSPVehicleName(car);
-        control.newVehicle = (GameObject)Instantiate(System.Array.Find(control.SoloVehicles, v => v.name == name));
+        string prefabName = control.GetSPVehicleName(car);
+        control.newVehicle = (GameObject)Instantiate(System.Array.Find(control.SoloVehicles, v => v.name == prefabName));
         map.SinglePlayerSetup(control.newVehicle);
         car = -1;
         MainUIControler.Instance.SetSoloGameUI(SinglePlayerManager.Instance.currentGameMode);

@@ -104,11 +104,11 @@ public class CarInfo : IComparable<CarInfo>
 		// lookup therefore never reports "missing" on an empty list.
 		if(paintBought == null || paintBought.Length == 0)
 		{
-			Owned foo;
-			foo = new Owned();
-			foo.bought = false;
-			foo.name = name;
-			paintBought = new Owned[]{foo};
+			Owned entry;
+			entry = new Owned();
+			entry.bought = false;
+			entry.name = name;
+			paintBought = new Owned[]{entry};
 			exists = 0;
 		}
 		else

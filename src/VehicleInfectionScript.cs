@@ -9,7 +9,7 @@ public class VehicleInfectionScript : Photon.MonoBehaviour, IVehicleModeInfo
 {
 	GameObject _zombieField;
 
-	GameObject go;
+	GameObject modeManagers;
 
 	public InfectionMode gameMode;
 
@@ -17,9 +17,9 @@ public class VehicleInfectionScript : Photon.MonoBehaviour, IVehicleModeInfo
 
 	void Awake()
 	{
-		go = GameObject.Find ("ModeManagers");
-		if (go)
-			gameMode = go.GetComponent<InfectionMode> ();
+		modeManagers = GameObject.Find ("ModeManagers");
+		if (modeManagers)
+			gameMode = modeManagers.GetComponent<InfectionMode> ();
 		// Retries every 0.5 seconds until the InfectionMode is found, then cancels itself.
 		InvokeRepeating("GetGameMode", 0.0f, 0.5f);
 	}
@@ -54,9 +54,9 @@ public class VehicleInfectionScript : Photon.MonoBehaviour, IVehicleModeInfo
 		DB.Log (DB.Sonny, "Getting Game Mode");
 		if (!gameMode) 
 		{
-			go = GameObject.Find ("ModeManagers");
-			if (go)
-				gameMode = go.GetComponent<InfectionMode> ();
+			modeManagers = GameObject.Find ("ModeManagers");
+			if (modeManagers)
+				gameMode = modeManagers.GetComponent<InfectionMode> ();
 		}
 		else
 		{
@@ -129,16 +129,16 @@ public class VehicleInfectionScript : Photon.MonoBehaviour, IVehicleModeInfo
 			return;
 		}
 
-		PhotonView sendingZombie = PhotonView.Find ((int)hitData ["playerHit"]);
+		PhotonView hitCar = PhotonView.Find ((int)hitData ["playerHit"]);
 
-		if (!sendingZombie) {
+		if (!hitCar) {
 			Debug.LogError ("No photon view found");
 			return;
 		}
 
 		// The hit is checked only by the client that owns the car named in "playerHit", so the hit
 		// is confirmed once.
-		if (!sendingZombie.isMine)
+		if (!hitCar.isMine)
 			return;
 
 		Debug.Log("player hit ID: " + (int)hitData["playerHit"]);
