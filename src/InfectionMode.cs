@@ -193,9 +193,9 @@ public class InfectionMode : BaseMode
 				var pv = target.GetComponent<PhotonView>();
 				if (pv != null)
 				{
-					// State byte 2 is handled as a survivor here, so zombies target those cars and
-					// survivors target any car whose state name contains "Zombie".
-					if (((byte)pv.owner.customProperties["state"] == 2 && isZombie) || ((PlayerState)(byte)pv.owner.customProperties["state"]).ToString().Contains("Zombie") && !isZombie)
+					// Zombies target survivor cars, and survivors target any car whose state name
+					// contains "Zombie".
+					if (((byte)pv.owner.customProperties["state"] == (byte)PlayerState.Survivor && isZombie) || ((PlayerState)(byte)pv.owner.customProperties["state"]).ToString().Contains("Zombie") && !isZombie)
 					{
 						if (nearestPlayer == null)
 							nearestPlayer = target;
@@ -272,13 +272,12 @@ public class InfectionMode : BaseMode
 					}
 				}
 				
-				// State 3 clears the player's zombie entry in the matchmaker, and state 0 records
-				// the player's ID there.
-				if ((byte)props["state"] == 3)
+				// The matchmaker announces a suicide zombie, or a tagged zombie with its player's ID.
+				if ((byte)props["state"] == (byte)PlayerState.SuicideZombie)
 				{
 					RandomMatchmaker.Instance.UpdateZombies(player.name, -1);
 				}
-				else if ((byte)props["state"] == 0)
+				else if ((byte)props["state"] == (byte)PlayerState.Zombie)
 				{
 					RandomMatchmaker.Instance.UpdateZombies(player.name, player.ID);
 				}
@@ -291,7 +290,7 @@ public class InfectionMode : BaseMode
 				}
 				// For a survivor, the position is the zombie count; for a zombie, it is the
 				// survivor count.
-				if ((byte)PhotonNetwork.player.customProperties["state"] == 2)
+				if ((byte)PhotonNetwork.player.customProperties["state"] == (byte)PlayerState.Survivor)
 				{
 					LocalPosition = PhotonNetwork.playerList.Length - survivorCount;
 				}
@@ -361,7 +360,7 @@ public class InfectionMode : BaseMode
 		int zombieCount = 0;
 		for (int i =0;i< PhotonNetwork.playerList.Length;i++)
 		{
-			if ((byte)PhotonNetwork.playerList[i].customProperties["state"] == 2)
+			if ((byte)PhotonNetwork.playerList[i].customProperties["state"] == (byte)PlayerState.Survivor)
 				survivorCount ++;
 			else
 				zombieCount ++;
@@ -398,10 +397,10 @@ public class InfectionMode : BaseMode
 		bool localIsSurvivor = false;
 		foreach (PhotonPlayer player in PhotonNetwork.playerList)
 		{
-			if ((byte)player.customProperties["state"] == 2)
+			if ((byte)player.customProperties["state"] == (byte)PlayerState.Survivor)
 			{
-				// Within the state-2 group, the local player goes first; a state-1 player is
-				// placed at the front of the other group.
+				// Within the survivors, the local player goes first; a host zombie is placed at the
+				// front of the zombies.
 				if (player.isLocal)
 				{
 					localIsSurvivor = true;
@@ -410,7 +409,7 @@ public class InfectionMode : BaseMode
 				else
 					survivors.Add(player);
 			}
-			else if ((byte)player.customProperties["state"] == 1)
+			else if ((byte)player.customProperties["state"] == (byte)PlayerState.HostZombie)
 			{
 				zombies.Insert(0, player);
 			}
@@ -451,9 +450,9 @@ public class InfectionMode : BaseMode
 			{
 				pos += "[8CF667]" + (i+1) + "[-]\n\n";
 				player += "[8CF667]" + SortedPlayers[i].name + "[-]\n\n";
-				if ((byte)SortedPlayers[i].customProperties["state"] == 2)
+				if ((byte)SortedPlayers[i].customProperties["state"] == (byte)PlayerState.Survivor)
 					score += "[8CF667]Survivor[-]\n\n";
-				else if ((byte)SortedPlayers[i].customProperties["state"] == 1)
+				else if ((byte)SortedPlayers[i].customProperties["state"] == (byte)PlayerState.HostZombie)
 					score += "[8CF667]HostZ:" + SortedPlayers[i].GetScore() + "[-]\n\n";
 				else
 					score += "[8CF667]Zombie:" + SortedPlayers[i].GetScore() + "[-]\n\n";
@@ -462,9 +461,9 @@ public class InfectionMode : BaseMode
 			{
 				pos += (i+1) + "\n\n";
 				player += SortedPlayers[i].name + "\n\n";
-				if ((byte)SortedPlayers[i].customProperties["state"] == 2)
+				if ((byte)SortedPlayers[i].customProperties["state"] == (byte)PlayerState.Survivor)
 					score += "Survivor\n\n";
-				else if ((byte)SortedPlayers[i].customProperties["state"] == 1)
+				else if ((byte)SortedPlayers[i].customProperties["state"] == (byte)PlayerState.HostZombie)
 					score += "HostZ:" + SortedPlayers[i].GetScore() + "\n\n";
 				else
 					score += "Zombie:" + SortedPlayers[i].GetScore() + "\n\n";
@@ -512,7 +511,7 @@ public class InfectionMode : BaseMode
 	
 	public override string GetLocalPosition()
 	{
-		if ((byte)PhotonNetwork.player.customProperties["state"] == 2)
+		if ((byte)PhotonNetwork.player.customProperties["state"] == (byte)PlayerState.Survivor)
 			return "Zombies: " + LocalPosition;
 		else
 			return "Survivors: " + LocalPosition;
@@ -520,7 +519,7 @@ public class InfectionMode : BaseMode
 	
 	public override string GetPlayerScore()
 	{
-		if ((byte)PhotonNetwork.player.customProperties["state"] == 2)
+		if ((byte)PhotonNetwork.player.customProperties["state"] == (byte)PlayerState.Survivor)
 			return "Survivor";
 		else
 			return "Zombie";

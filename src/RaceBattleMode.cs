@@ -117,7 +117,7 @@ public class RaceBattleMode : BaseMode
         TargetArrow.Instance.ChangeTarget(RaceMap.CheckPoints[0].gameObject);
 		// Physics is enabled for racing, and the same is applied again every frame in Update.
 		ControlScript.Instance.newVehicle.rigidbody.isKinematic = false;
-		ControlScript.Instance.newVehicle.rigidbody.constraints = 0;
+		ControlScript.Instance.newVehicle.rigidbody.constraints = RigidbodyConstraints.None;
         DB.Log(DB.Welvavel, "Setting up weapon pooling systems");
 
 		removeProjectileListener = new UnityEngine.Events.UnityAction(RemoveProjectile);
@@ -196,7 +196,7 @@ public class RaceBattleMode : BaseMode
 		if (ModeActive)
 		{
 			ControlScript.Instance.newVehicle.rigidbody.isKinematic = false;
-			ControlScript.Instance.newVehicle.rigidbody.constraints = 0;
+			ControlScript.Instance.newVehicle.rigidbody.constraints = RigidbodyConstraints.None;
 			scoreUpdate -= Time.deltaTime;
 			if (scoreUpdate< 0)
 			{

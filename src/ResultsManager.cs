@@ -97,7 +97,7 @@ public class ResultsManager : MonoBehaviour {
                 {
                     // Every player must carry a byte "state" property, or the unboxing cast
                     // throws. The count includes the local player.
-                    if ((byte)PhotonNetwork.playerList[i].customProperties["state"] == 2)
+                    if ((byte)PhotonNetwork.playerList[i].customProperties["state"] == (byte)PlayerState.Survivor)
                         survivors++;
                 }
                 if (tmpState == PlayerState.Survivor)
