@@ -20,12 +20,7 @@ public class BoxingWall : MonoBehaviour
 		GameObject photonProperties = GameObject.Find("PhotonProperties");
 		DB.Log(DB.Dave, "I got Updated!!!");
 
-		float time = 0;
-		time = photonProperties.GetComponent<ServerProperties>().time;
-		float timeTillSwitch = 0;
-
-
-		timeTillSwitch = ((time % movementRange) - (movementRange / 2));
+		float time = photonProperties.GetComponent<ServerProperties>().time;
 
 		// Replays the Update stepping once per frame of server time above 100. For example, time
 		// 350 runs 250 seconds of frames.

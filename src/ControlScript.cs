@@ -641,10 +641,6 @@ public class ControlScript : MonoBehaviour
             currentVehicleStatic = currentVehicle;
             SaveGameHandler.instance.SetEquippedVehicle(currentVehicle);
         }
-        else
-        {
-            int diff = OnlineVehicleManager.Instance.GetPrice(name) - (int)CurrencyManager.Instance.CheckBalance();
-        }
     }
 
     public void SwitchVehicle(string name)

@@ -495,7 +495,7 @@ public class MainUIControler : MonoBehaviour
 
         //Set the dosh UI
         SetCredditsDisplay((int)CurrencyManager.Instance.CheckBalance());
-        SetLevelDisplay(SaveGameHandler.instance.GetPlayerName(), (int)SaveGameHandler.instance.GetPlayerLevel());
+        SetLevelDisplay(SaveGameHandler.instance.GetPlayerName(), SaveGameHandler.instance.GetPlayerLevel());
 
         //Go back a menu when escape is pressed
         if (Input.GetKeyDown("escape"))
@@ -693,7 +693,7 @@ public class MainUIControler : MonoBehaviour
     #endregion
 
     #region InGameUI
-    public void SetUpSoloGameMode(SoloGameMode gameMode, string ModeName, float timeLimit = (float)60, int HighScore = -1)
+    public void SetUpSoloGameMode(SoloGameMode gameMode, string ModeName, float timeLimit = 60, int HighScore = -1)
     {
         Results.Close();
         // State is set without GoToIngame, so the caller is expected to have opened the HUD

@@ -265,9 +265,8 @@ public class MapHolder : MonoBehaviour {
                 rotationIndex = -1;
                 break;
         }
-        PhotonPlayer pp = PhotonNetwork.player;
         // Score is reset for the local player each time a scene loads.
-        pp.SetScore(0);
+        PhotonNetwork.player.SetScore(0);
     }
 
     public MapSelection GetRandomMap()

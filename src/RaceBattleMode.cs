@@ -94,8 +94,7 @@ public class RaceBattleMode : BaseMode
 		if (type == WeaponType.PROJECTILE)
 		{
 			weaponType = WeaponType.PROJECTILE;
-		    GameObject go = frontPool.GetObject();
-			_currentActiveWeapon = go.GetComponent<ProjectileWeapon>();
+			_currentActiveWeapon = frontPool.GetObject().GetComponent<ProjectileWeapon>();
 			
 			// equip new weapon; needed if it's cached weapon
 			_currentActiveWeapon.Equip();
@@ -103,8 +102,7 @@ public class RaceBattleMode : BaseMode
 		else if (type == WeaponType.MINE)
 		{
 			weaponType = WeaponType.MINE;            
-			GameObject go = rearPool.GetObject();
-			_currentActiveWeapon = go.GetComponent<ProjectileWeapon>();
+			_currentActiveWeapon = rearPool.GetObject().GetComponent<ProjectileWeapon>();
 			
 			// equip new weapon; needed if it's cached wespon
 			_currentActiveWeapon.Equip();

@@ -154,7 +154,7 @@ public class RandomMatchmaker : Photon.MonoBehaviour
 	public void PreviousModeType()
 	{
 		if (CurrentServerType > 0) CurrentServerType = CurrentServerType - 1;
-		else CurrentServerType = (ModeType)((byte)Enum.GetNames(typeof(ModeType)).Length - 2);
+		else CurrentServerType = (ModeType)(Enum.GetNames(typeof(ModeType)).Length - 2);
 	}
 	
 	public void NewGame()
@@ -818,7 +818,6 @@ public class RandomMatchmaker : Photon.MonoBehaviour
 	void SetGameMode(byte newModeByte, byte MapByte)
 	{
 		ModeType newMode = (ModeType)newModeByte;
-		MapSelection newMap = (MapSelection)MapByte;
 		
 		if (gameMode.ThisMode != newMode)
 		{
@@ -856,7 +855,6 @@ public class RandomMatchmaker : Photon.MonoBehaviour
 	[PunRPC]
 	void SetNextGameMode(byte nextModeByte, byte newMapByte)
 	{
-		MapSelection newMap = (MapSelection)newMapByte;
 		ModeType newModeType = (ModeType)nextModeByte;
 		
 		nextGameMode = newModeType; // Set the mode that will be used next game
@@ -886,7 +884,6 @@ public class RandomMatchmaker : Photon.MonoBehaviour
 	[PunRPC]
 	void SetNextGameModeLate(byte nextModeByte, byte newMapByte)
 	{
-		MapSelection newMap = (MapSelection)newMapByte;
 		ModeType newModeType = (ModeType)nextModeByte;
 		
 		nextGameMode = newModeType; // Set the mode that will be used next game

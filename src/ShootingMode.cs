@@ -73,9 +73,7 @@ public class ShootingMode : BaseMode
         DB.Log(DB.Dave, "Setting up weapon pooling systems");
 
         // The mode always starts on a front projectile, whatever weaponType holds.
-        var foo = frontPool.GetObject();
-
-        _currentActiveWeapon = foo.GetComponent<ProjectileWeapon>();
+        _currentActiveWeapon = frontPool.GetObject().GetComponent<ProjectileWeapon>();
 
         _currentActiveWeapon.Equip();
 

@@ -30,9 +30,7 @@ public class syncRotation : MonoBehaviour {
 			return;
         }
 		
-        float syncedTime = 0;
-
-        syncedTime = gameProp.GetComponent<ServerProperties>().time;
+        float syncedTime = gameProp.GetComponent<ServerProperties>().time;
 
         // Each axis is start + time × speed; start 10, time 4 s, speed 30 gives 130 degrees.
         transform.rotation = Quaternion.Euler(startingX+((syncedTime)* xRotationSpeed), startingY+((syncedTime) * yRotationSpeed), startingZ+((syncedTime) * zRotationSpeed));
