@@ -22,12 +22,12 @@ public class BaseMode : MonoBehaviour {
 
 	protected MapController CurrentMap;
 
-	//used to keep track of if a player disconnects. mostly cosmetic
+	//true when this client joined a round already in progress
 	public bool JoinedGame = true;
 
 	protected PhotonView ScenePhotonView;
 
-	//if you need to force the score screen open if a player leaves.
+	//rooms of this mode take maxPlayersDM players.
 	public bool DeathMAtchMode = false;
 
 	[TextArea(3, 10)]

@@ -153,7 +153,7 @@ public class ControlScript : MonoBehaviour
 
     #region Vehicle Select
 
-    //Vehicle select dudeectory
+    //Vehicle select camera and spawn
     public Transform camTargetVS;
     public Transform camLookAtVS;
     public bool moveCamVS;

@@ -329,7 +329,6 @@ public class CustomiseMenuControler : MonoBehaviour {
             _selectedPattern = Data.GetPatternbyInt(2);
         }
         RefreshBuyButton();
-        ///Must Call This Ack
         Grid.Reposition();
         View.ResetPosition();
 

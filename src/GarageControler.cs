@@ -32,8 +32,6 @@ public class GarageControler : MonoBehaviour {
 
 	public void OpenGarage()
 	{
-		//New lets Pick our orders
-
 		CloseCustomise();
 		// Reorders before building so the main vehicle's icon is named 000.
 		swichFirstPositions();

@@ -26,8 +26,8 @@ public class GooglePlayManager : MonoBehaviour
 
     void Start()
     {
-        // Amazon builds have no Play Games, so the panel is hidden and every public entry point
-        // returns early.
+        // Amazon builds have no Play Games, so the panel is hidden and the login, achievement,
+        // score and leaderboard calls return early.
         if (ControlScript.Instance.amazonVersion)
         {
             _loginText.enabled = false;

@@ -95,14 +95,14 @@ public class InfectionMode : BaseMode
 					if (hitTime-colData[i].time<1.5)
 					{
 						Debug.Log("Hit detected and accpeted.  Removing collision data.");
-						// A stale entry for the same ID is dropped, and the index is stepped back
-						// so the shifted next entry is still checked.
 						colData.Remove(colData[i]);
 						return true;
 					}
 					else
 					{
 						Debug.Log("Removing missed hit data.");
+						// A stale entry for the same ID is dropped, and the index is stepped back
+						// so the shifted next entry is still checked.
 						colData.Remove(colData[i]);
 						i--;
 					}

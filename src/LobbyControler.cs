@@ -447,8 +447,8 @@ public class LobbyControler : MonoBehaviour {
     }
         
     /// <summary>
-    /// This switches on the unfiltered list. ServerType becomes Random, so leaving all-rooms mode
-    /// filters by Random rooms.
+    /// This switches on the unfiltered list and sets ServerType to Random. Choosing another mode
+    /// (UpdateMode) switches the filtered list back on.
     /// </summary>
     public void OpenAll() {
         if (CheckConection()) {

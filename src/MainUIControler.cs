@@ -876,8 +876,7 @@ public class MainUIControler : MonoBehaviour
     public void RefreshShopBoostEdition()
     {
         Shop.Close();
-        // Closing before reopening makes the shop rebuild its contents; GoToShop alone would just
-        // reopen the current view.
+        // GoToShop opens the shop again, and opening refreshes its prices.
         GoToShop();
 
     }

@@ -262,7 +262,7 @@ public class RandomMatchmaker : Photon.MonoBehaviour
 		
 		if (!PhotonControl.activeSelf)
 		{
-			// If there is not already a photon controller in the scene instantiate one
+			// The photon controller stays off until the first room, then is switched on
 			PhotonControl.SetActive(true);
 		}
 		
