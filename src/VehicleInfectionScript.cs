@@ -158,8 +158,8 @@ public class VehicleInfectionScript : Photon.MonoBehaviour, IVehicleModeInfo
 		gameMode.taggedZombie = true;
 		
 		Debug.Log("<b>OWNER ID: " + this.photonView.ownerId + "</b>");
-		// Tells every other client who was infected. Each other client then checks whether the ID
-		// is its own before adding a score.
+		// Tells every other client whose car made the tag. Each other client then checks whether
+		// the ID is its own before adding a score.
 		photonView.RPC ("GiveZombieScores", PhotonTargets.Others, photonView.ownerId);
 	}
 
