@@ -110,7 +110,11 @@ public static partial class Scenes
         if (t == typeof(bool))
             return e.GetBoolean();
         if (t == typeof(Material))
-            return new Material(Shader.Find("Diffuse")) { name = e.GetString(), mainTexture = new Texture2D { name = e.GetString() } };
+        {
+            Material pattern = Mat(e.GetString());
+            pattern.mainTexture = new Texture2D { name = pattern.name };
+            return pattern;
+        }
         if (t.IsArray)
         {
             Array a = Array.CreateInstance(t.GetElementType(), e.GetArrayLength());
